@@ -1,0 +1,10 @@
+namespace CloudService
+{
+    public enum HttpVerb
+    {
+        GET,
+        POST,
+        PUT,
+        DELETE
+    }
+}
