@@ -29,11 +29,11 @@ namespace QuameVex
                         try
                             {
                 string url = string.Empty;
-                var urlPrefix = CloudService.CloudService.Instance.SassURL;
+                var urlPrefix = CloudService.Instance.SassURL;
                
                 if (lang == "en")//海外版
                 {
-                    urlPrefix = CloudService.CloudService.Instance.SyvotroSassURL;
+                    urlPrefix = CloudService.Instance.SyvotroSassURL;
                 }
 
                 switch (type)
@@ -51,9 +51,9 @@ namespace QuameVex
                                 
                 string postContent = "{\"data\":[{\"type\":\"" + type + "\",\"phone\":\"" + phone + "\",\"password\":\"" + password + "\"}]}";
 
-                CloudService.CloudService.Instance.UserName = phone;
-                CloudService.CloudService.Instance.PassWord = password;
-                Result response = CloudService.CloudService.Instance.Request_WebRequest(url, 35000, null, "POST", postContent);
+                CloudService.Instance.UserName = phone;
+                CloudService.Instance.PassWord = password;
+                Result response = CloudService.Instance.Request_WebRequest(url, 35000, null, "POST", postContent);
                             userLoginInfo.Success = response.Success;
                             userLoginInfo.Message = response.Message;
                             userLoginInfo.UserDetail = null;
@@ -61,8 +61,8 @@ namespace QuameVex
                                 {
                         UserInfo ui = DeserializeUserInfoResult(response.ResultData);
                         userLoginInfo.UserDetail = ui;
-                        CloudService.CloudService.Instance.Token = ui.Token;
-                        token = CloudService.CloudService.Instance.Token;
+                        CloudService.Instance.Token = ui.Token;
+                        token = CloudService.Instance.Token;
                         result = true;
                     }
                     else if (response.Code == StatusCode.NoRegister)
@@ -102,14 +102,14 @@ namespace QuameVex
                         SendVerifycode sendVerifycode = new SendVerifycode();
                         try
                         {
-                string urlPrefix = CloudService.CloudService.Instance.SassURL;
+                string urlPrefix = CloudService.Instance.SassURL;
                
                 if (lang == "en")//海外版
                 {
-                    urlPrefix = CloudService.CloudService.Instance.SyvotroSassURL;
+                    urlPrefix = CloudService.Instance.SyvotroSassURL;
                 }
                 var url = string.Format("{0}/service/send_verifycode_for_prints?country_code={1}&phone={2}&lang={3}",urlPrefix,countryCode, phone, lang);
-                            Result response = CloudService.CloudService.Instance.Request_WebRequest(url, 35000, null, "POST", string.Empty);
+                            Result response = CloudService.Instance.Request_WebRequest(url, 35000, null, "POST", string.Empty);
                             sendVerifycode.Success = response.Success;
                             sendVerifycode.Message = response.Message;
                             sendVerifycode.Code = response.Message;
@@ -147,14 +147,14 @@ namespace QuameVex
             CountryList cl = new CountryList();
             try
             {
-                var urlPrefix = CloudService.CloudService.Instance.SassURL;
+                var urlPrefix = CloudService.Instance.SassURL;
 
                 if (lang == "en")//海外版
                 {
-                    urlPrefix = CloudService.CloudService.Instance.SyvotroSassURL;
+                    urlPrefix = CloudService.Instance.SyvotroSassURL;
                 }
                 var url = string.Format("{0}/service/country_list?lang={1}",urlPrefix,lang);
-                Result response = CloudService.CloudService.Instance.Request_WebRequest(url, 35000, null, "POST", string.Empty);
+                Result response = CloudService.Instance.Request_WebRequest(url, 35000, null, "POST", string.Empty);
                 cl.Success = response.Success;
                 cl.Message = response.Message;
                 cl.CountryDetailList = null;
@@ -222,18 +222,18 @@ namespace QuameVex
             try
             {
                 string url = string.Empty;
-                var urlPrefix = CloudService.CloudService.Instance.SassURL;
+                var urlPrefix = CloudService.Instance.SassURL;
               
                 if (lang == "en")//海外版
                 {
-                    urlPrefix = CloudService.CloudService.Instance.SyvotroSassURL;
+                    urlPrefix = CloudService.Instance.SyvotroSassURL;
                 }
 
                 url = string.Format("{0}/app/user/register?phone={1}&password={2}&country_code={3}&province={4}&city={5}&system_type={6}&code={7}", urlPrefix, phone, password, countryCode, "", "", 3, messageCode);
 
-                CloudService.CloudService.Instance.UserName = phone;
-                CloudService.CloudService.Instance.PassWord = password;
-                Result response = CloudService.CloudService.Instance.Request_WebRequest(url, 35000, null, "POST");
+                CloudService.Instance.UserName = phone;
+                CloudService.Instance.PassWord = password;
+                Result response = CloudService.Instance.Request_WebRequest(url, 35000, null, "POST");
                 userLoginInfo.Success = response.Success;
                 userLoginInfo.Message = response.Message;
                 userLoginInfo.UserDetail = null;
@@ -241,8 +241,8 @@ namespace QuameVex
                 {
                     UserInfo ui = DeserializeUserInfoResult(response.ResultData);
                     userLoginInfo.UserDetail = ui;
-                    CloudService.CloudService.Instance.Token = ui.Token;
-                    token = CloudService.CloudService.Instance.Token;
+                    CloudService.Instance.Token = ui.Token;
+                    token = CloudService.Instance.Token;
                     result = true;
                 }
                 else
