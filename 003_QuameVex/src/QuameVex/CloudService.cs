@@ -146,6 +146,7 @@ namespace QuameVex
                 }
                 request.Method = requestmethod;
                 request.ContentType = "application/json";
+                request.ContentLength = 0;
                 //Username和Password为类的属性
                 if (!string.IsNullOrEmpty(userName) && !string.IsNullOrEmpty(passWord))
                 {
