@@ -13,7 +13,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using QuameVex;
 using NPOI.SS.Util;
-using QuameVex.Entity;
 
 namespace PrintClient
 {
@@ -93,7 +92,7 @@ namespace PrintClient
                     {
                         Program.form.BeginInvoke((MethodInvoker)(() =>
                         {
-                            FrmSelectExcel frmSelectExcel = new FrmSelectExcel();
+                            FrmExcelImport frmSelectExcel = new FrmExcelImport();
                             frmSelectExcel.ShowDialog(Program.form);
                         }));
                     }

@@ -561,6 +561,7 @@ namespace PrintClient
             urlPath = Regex.Replace(urlPath, "#", "%23");
             browser.StartUrl = urlPath;
             panel1.Controls.Add(browser);
+            GlobalDef.cefWebBrowser = browser;
         }
         /// <summary>
         /// 切换语言菜单栏
@@ -596,19 +597,20 @@ namespace PrintClient
             urlPath = Regex.Replace(urlPath, "#", "%23");
             browser.StartUrl = urlPath;
             panel1.Controls.Add(browser);
+            GlobalDef.cefWebBrowser = browser;
         }
 
         private void 选择ExcelToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FrmSelectExcel frm = new FrmSelectExcel();
+            FrmExcelImport frm = new FrmExcelImport();
             frm.TransfEvent += FrmSelectExcel_TransfEvent;
             frm.BringToFront();
             frm.ShowDialog();
         }
 
-        private void FrmSelectExcel_TransfEvent(string jsonStr, DataTable dataTale)
+        private void FrmSelectExcel_TransfEvent(string jsonStr)
         {
-            ExecuteJsFunc2InitExcel(jsonStr, dataTale);
+            ExecuteJsFunc2InitExcel(jsonStr, null);
         }
 
         private void ExecuteJsFunc2InitExcel(string jsonStr, DataTable dataTable)

@@ -1,4 +1,4 @@
-using JC.CefGlue;
+using JCUtils.CefGlue;
 using JCPrintDriver;
 using JCUtils.CefGlue.WindowsForms;
 using System;
