@@ -1,12 +1,44 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 namespace PrintClient.Tests
 {
+    /// <summary>
+    /// The tests run in the test host's process (from the SDK's folder); before any of them, the process
+    /// is made to look like the program's own: its base folder and command line name the test folder,
+    /// where the program's files are, and that folder is the working directory.
+    /// </summary>
+    static class TestProcess
+    {
+        [DllImport("__Internal")]
+        static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+        [ModuleInitializer]
+        internal static void Enter()
+        {
+            string folder = Path.GetDirectoryName(typeof(TestProcess).Assembly.Location) + Path.DirectorySeparatorChar;
+            var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AppDomain.CurrentDomain);
+            setup.ApplicationBase = folder;
+            mono_runtime_set_main_args(1, new[] { folder + "PrintClient.exe" });
+            Environment.CurrentDirectory = folder;
+        }
+    }
+
     /// <summary>The stand-in device folder in the test output folder, set up afresh for a test.</summary>
     static class TestDevices
     {
@@ -14,7 +46,6 @@ namespace PrintClient.Tests
 
         public static void Use(params string[] printerLines)
         {
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             foreach (string dir in new[] { "devices/printed", "devices/queue" })
                 if (Directory.Exists(dir))
                     Directory.Delete(dir, true);

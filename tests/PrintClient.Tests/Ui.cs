@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit.Abstractions;
@@ -27,17 +26,10 @@ namespace PrintClient.Tests
         /// <summary>Everything the program wrote to standard output, the scripts it ran in the page among it.</summary>
         public static string Output { get { lock (output) return output.ToString(); } }
 
-        /// <summary>Mono's record of the command line, where the program finds its own folder.</summary>
-        [DllImport("__Internal")]
-        static extern int mono_runtime_set_main_args(int argc, string[] argv);
-
         public static void Start()
         {
             if (Program.form != null)
                 return;
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            // The test host runs from the SDK's folder; the program looks for its files beside itself.
-            mono_runtime_set_main_args(1, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PrintClient.exe") });
             Console.SetOut(TextWriter.Synchronized(output));
             // A desktop's window manager, so that the window can be minimised.
             windowManager = Process.Start(new ProcessStartInfo("openbox") { UseShellExecute = false });
@@ -67,7 +59,18 @@ namespace PrintClient.Tests
 
         public static T Field<T>(object owner, string name)
         {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+            for (Type type = owner.GetType(); ; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null)
+                    return (T)field.GetValue(owner);
+            }
+        }
+
+        /// <summary>Raises a control's event the way a user's action does, through its protected On... method.</summary>
+        public static void Raise(Control control, string onEvent, EventArgs args)
+        {
+            Run(() => control.GetType().GetMethod(onEvent, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args }));
         }
 
         /// <summary>Clicks a menu item of the main window without waiting for what it opens.</summary>
@@ -123,7 +126,7 @@ namespace PrintClient.Tests
         public static FileDialog ChooseFile(string path)
         {
             Form form = WaitForForm("DialogForm");
-            FileDialog dialog = (FileDialog)form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            FileDialog dialog = Field<FileDialog>(form, "owner");
             Button button = Field<Button>(dialog, path == null ? "cancelButton" : "openSaveButton");
             form.BeginInvoke((Action)(() =>
             {
@@ -136,12 +139,13 @@ namespace PrintClient.Tests
         }
     }
 
-    /// <summary>Runs the tests of the running program in their declaration order: the exit comes last.</summary>
+    /// <summary>Runs the tests of the running program in their declaration order, the exit last.</summary>
     public class DeclarationOrderer : ITestCaseOrderer
     {
         public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
         {
-            return testCases.OrderBy(t => ((ReflectionMethodInfo)t.TestMethod.Method).MethodInfo.MetadataToken);
+            return testCases.OrderBy(t => t.TestMethod.Method.Name == nameof(ProgramTests.ExitsAfterConfirmation))
+                .ThenBy(t => ((ReflectionMethodInfo)t.TestMethod.Method).MethodInfo.MetadataToken);
         }
     }
 }

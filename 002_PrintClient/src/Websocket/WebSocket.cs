@@ -32,6 +32,8 @@ namespace PrintClient.Websocket
             if (listener != null)
                 return;
             listener = new TcpListener(IPAddress.Loopback, port);
+            // A restarted program can listen again while the last connections are still closing.
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             listener.Start();
             new Thread(AcceptClients) { IsBackground = true }.Start();
         }
