@@ -112,7 +112,7 @@ namespace PrintClient
                         catSb.Append(child.id).Append(",").Append(child.name).Append(",").Append(child.level).AppendLine();
                     }
                 }
-                string cache_industry_cat = AppDomain.CurrentDomain.BaseDirectory + PrintClient.Utils.FileTools.FilePath;
+                string cache_industry_cat = AppDomain.CurrentDomain.BaseDirectory + ("English".Equals(_language) ? PrintClient.Utils.FileTools.FileEnPath : PrintClient.Utils.FileTools.FilePath);
 
                 // The category cache is replaced only when it already exists. This method never
                 // creates it.
@@ -232,7 +232,7 @@ namespace PrintClient
                         {
                             if (File.Exists(strBaseDir + "\\" + IndustryDataDt.Rows[i]["localPath"].ToString()))
                             {
-                                imageListIndustry.Images.Add(Image.FromFile(strBaseDir + "\\" + IndustryDataDt.Rows[i]["localPath"].ToString()));
+                                imageListIndustry.Images.Add(Image.FromFile((strBaseDir + "\\" + IndustryDataDt.Rows[i]["localPath"].ToString()).Replace('\\', Path.DirectorySeparatorChar)));
                                 listViewIndustry.Items.Add(IndustryDataDt.Rows[i]["templateName"].ToString());
                                 listViewIndustry.Items[imageIndex].ImageIndex = imageIndex;
                                 listViewIndustry.Items[imageIndex].Tag = "";
@@ -243,7 +243,7 @@ namespace PrintClient
                                 // Image.FromFile throws if no.png is missing from the base
                                 // directory. Loaded files stay locked while their images are
                                 // alive.
-                                imageListIndustry.Images.Add(Image.FromFile(strBaseDir + "\\no.png"));
+                                imageListIndustry.Images.Add(Image.FromFile((strBaseDir + "\\no.png").Replace('\\', Path.DirectorySeparatorChar)));
                                 listViewIndustry.Items.Add(IndustryDataDt.Rows[i]["templateName"].ToString());
                                 listViewIndustry.Items[imageIndex].ImageIndex = imageIndex;
                                 listViewIndustry.Items[imageIndex].Tag = "";
@@ -768,7 +768,7 @@ namespace PrintClient
                     {
                         if (File.Exists(strBaseDir + "\\" + newDatatable.Rows[i]["localPath"].ToString()))
                         {
-                            imageListIndustry.Images.Add(Image.FromFile(strBaseDir + "\\" + newDatatable.Rows[i]["localPath"].ToString()));
+                            imageListIndustry.Images.Add(Image.FromFile((strBaseDir + "\\" + newDatatable.Rows[i]["localPath"].ToString()).Replace('\\', Path.DirectorySeparatorChar)));
                             listViewIndustry.Items.Add(newDatatable.Rows[i]["templateName"].ToString());
                             listViewIndustry.Items[imageIndex].ImageIndex = imageIndex;
                             listViewIndustry.Items[imageIndex].Tag = "";
@@ -776,7 +776,7 @@ namespace PrintClient
                         }
                         else
                         {
-                            imageListIndustry.Images.Add(Image.FromFile(strBaseDir + "\\no.png"));
+                            imageListIndustry.Images.Add(Image.FromFile((strBaseDir + "\\no.png").Replace('\\', Path.DirectorySeparatorChar)));
                             listViewIndustry.Items.Add(newDatatable.Rows[i]["templateName"].ToString());
                             listViewIndustry.Items[imageIndex].ImageIndex = imageIndex;
                             listViewIndustry.Items[imageIndex].Tag = "";
@@ -819,7 +819,7 @@ namespace PrintClient
                     {
                         if (File.Exists(strBaseDir + "\\" + dataTable.Rows[i]["localPath"].ToString()))
                         {
-                            imageListIndustry.Images.Add(Image.FromFile(strBaseDir + "\\" + dataTable.Rows[i]["localPath"].ToString()));
+                            imageListIndustry.Images.Add(Image.FromFile((strBaseDir + "\\" + dataTable.Rows[i]["localPath"].ToString()).Replace('\\', Path.DirectorySeparatorChar)));
                             listViewIndustry.Items.Add(dataTable.Rows[i]["templateName"].ToString());
                             listViewIndustry.Items[imageIndex].ImageIndex = imageIndex;
                             listViewIndustry.Items[imageIndex].Tag = "";
@@ -827,7 +827,7 @@ namespace PrintClient
                         }
                         else
                         {
-                            imageListIndustry.Images.Add(Image.FromFile(strBaseDir + "\\no.png"));
+                            imageListIndustry.Images.Add(Image.FromFile((strBaseDir + "\\no.png").Replace('\\', Path.DirectorySeparatorChar)));
                             listViewIndustry.Items.Add(dataTable.Rows[i]["templateName"].ToString());
                             listViewIndustry.Items[imageIndex].ImageIndex = imageIndex;
                             listViewIndustry.Items[imageIndex].Tag = "";

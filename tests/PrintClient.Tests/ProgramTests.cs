@@ -30,10 +30,14 @@ namespace PrintClient.Tests
     }
 
     [TestCaseOrderer("PrintClient.Tests.DeclarationOrderer", "PrintClient.Tests")]
-    public partial class ProgramTests : IClassFixture<ProgramFixture>
+    public partial class ProgramTests : IClassFixture<ProgramFixture>, IClassFixture<CloudFixture>
     {
-        public ProgramTests(ProgramFixture program)
+        readonly CloudFixture cloud;
+
+        public ProgramTests(ProgramFixture program, CloudFixture cloud)
         {
+            this.cloud = cloud;
+            CloudFixture.PointAt(cloud.Server.BaseUrl, cloud.Server.BaseUrl);
             TestDevices.Use(TestDevices.LabelPrinter + ",USB001,online", "B3S,COM3,online");
         }
 
@@ -82,7 +86,7 @@ namespace PrintClient.Tests
             Ui.Click("关于AToolStripMenuItem");
             FrmAboutUs about = Ui.WaitForForm<FrmAboutUs>();
             Assert.Equal("关于", Ui.Run(() => about.Text));
-            Assert.Equal("PrintClient 1.0.0", Ui.Run(() => about.Controls["LblProduct"].Text));
+            Assert.Equal(Application.ProductName + " " + Application.ProductVersion, Ui.Run(() => about.Controls["LblProduct"].Text));
             Ui.Close(about, DialogResult.OK);
         }
 

@@ -828,7 +828,7 @@ namespace QuameVex
                 // returns false even though the download itself worked.
                 if (!File.Exists(savePath))
                 {
-                    image.Save(savePath);
+                    image.Save(savePath.Replace('\\', Path.DirectorySeparatorChar));
                     //Save Time(Sever-DateTime)
                     File.SetCreationTime(savePath, GetTime(arr[1]));
                     flag = true;
