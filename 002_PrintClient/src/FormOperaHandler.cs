@@ -93,6 +93,7 @@ namespace PrintClient
                         Program.form.BeginInvoke((MethodInvoker)(() =>
                         {
                             FrmExcelImport frmSelectExcel = new FrmExcelImport();
+                            frmSelectExcel.TransfEvent += ExecuteJsFunc2InitExcel;
                             frmSelectExcel.ShowDialog(Program.form);
                         }));
                     }
@@ -132,6 +133,16 @@ namespace PrintClient
             // 'O\'Neil'.
             var script = "base.initLocalTemplate(" + JsonConvert.ToString(safeFileName, '\'') + "," + JsonConvert.ToString(jsonStr, '\'') + ");";
             frame.ExecuteJavaScript(script, frame.Url, 0);
+        }
+
+        /// <summary>
+        /// 执行页面导入Excel数据
+        /// </summary>
+        /// <param name="jsonStr"></param>
+        private void ExecuteJsFunc2InitExcel(string jsonStr)
+        {
+            var frame = GlobalDef.cefWebBrowser.Browser.GetMainFrame();
+            frame.ExecuteJavaScript("base.initExcel(" + JsonConvert.ToString(jsonStr, '\'') + ");", frame.Url, 0);
         }
 
         /// <summary>

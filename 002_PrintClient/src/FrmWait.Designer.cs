@@ -26,6 +26,7 @@ namespace PrintClient
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmWait));
             this.lblDoing = new System.Windows.Forms.Label();
+            this.button1 = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // lblDoing
@@ -40,12 +41,22 @@ namespace PrintClient
             this.lblDoing.Text = " ";
             this.lblDoing.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
+            // button1
+            // 
+            this.button1.Location = new System.Drawing.Point(368, 37);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(75, 25);
+            this.button1.TabIndex = 17;
+            this.button1.Text = "取消";
+            this.button1.Click += new System.EventHandler(this.button1_Click);
+            // 
             // FrmWait
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(455, 95);
             this.Controls.Add(this.lblDoing);
+            this.Controls.Add(this.button1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
@@ -63,5 +74,6 @@ namespace PrintClient
         #endregion
 
         private System.Windows.Forms.Label lblDoing;
+        private System.Windows.Forms.Button button1;
     }
 }

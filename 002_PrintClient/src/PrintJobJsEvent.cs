@@ -363,9 +363,9 @@ namespace PrintClient
         public void CancelOfflinePrintJob()
         {
 
-            // Expects a comma-separated list of printer names; each one gets a cancel request.
+            // TalleFen hands the printer names joined by ';'; each one gets a cancel request.
             string tmpPrinterName = TalleFen.TalleFen.Api.GetSupportedPrinters(false);
-            string[] printerArray = tmpPrinterName.Split(',');
+            string[] printerArray = tmpPrinterName.Split(';');
             foreach (string printerName in printerArray)
             {
                 PrintClient.Common.HarewareComHelper.CancelPrintJob(printerName);

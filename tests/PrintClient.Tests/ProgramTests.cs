@@ -38,6 +38,7 @@ namespace PrintClient.Tests
         {
             this.cloud = cloud;
             CloudFixture.PointAt(cloud.Server.BaseUrl, cloud.Server.BaseUrl);
+            Ui.CloseDialogs();
             TestDevices.Use(TestDevices.LabelPrinter + ",USB001,online", "B3S,COM3,online");
         }
 

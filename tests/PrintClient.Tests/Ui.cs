@@ -37,8 +37,9 @@ namespace PrintClient.Tests
             var thread = new Thread(Program.Main) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            // The main window's Load ends by noting the time the platform opened.
-            WaitUntil(() => Program.form != null && Program.form.IsHandleCreated && GlobalDef.PlatformOpenTime != default(DateTime));
+            // The main window's Load ends by noting the time the platform opened; then it is shown.
+            WaitUntil(() => Program.form != null && Program.form.IsHandleCreated && GlobalDef.PlatformOpenTime != default(DateTime)
+                && Run(() => Field<bool>(Program.form, "shown_raised")));
             StartTitle = Run(() => Form.Text);
         }
 
@@ -111,6 +112,13 @@ namespace PrintClient.Tests
         {
             form.BeginInvoke((Action)(() => form.DialogResult = result));
             WaitUntil(() => !OpenForms().Contains(form));
+        }
+
+        /// <summary>Closes the dialogs a failed test left open.</summary>
+        public static void CloseDialogs()
+        {
+            foreach (Form form in OpenForms().Where(f => f != Form && f.Visible))
+                Close(form);
         }
 
         /// <summary>Waits for a message box, answers it and returns its text.</summary>
