@@ -120,8 +120,9 @@ namespace PrintClient
                 }
             };
             // The print call runs on a thread-pool thread so that ShowDialog below can block this
-            // method behind a modal window until OnAsync or the cancel button sets DialogResult.
-            act.BeginInvoke(new AsyncCallback(OnAsync), null);
+            // method behind a modal window until OnAsync or the cancel button sets DialogResult. It
+            // starts once the window is shown, so that a quick print cannot finish before the dialog.
+            this.Shown += (s, e) => act.BeginInvoke(new AsyncCallback(OnAsync), null);
             this.ShowDialog();
 
             // This is read once ShowDialog returns. After a cancel it holds whatever the worker
@@ -173,7 +174,7 @@ namespace PrintClient
                     }));
                 }
             };
-            act.BeginInvoke(new AsyncCallback(OnAsync), null);
+            this.Shown += (s, e) => act.BeginInvoke(new AsyncCallback(OnAsync), null);
             this.ShowDialog();
 
             return isPrint;

@@ -1,7 +1,7 @@
 // Stand-in for the vendor's cloud service, which can't be had here: a small HTTP server on this
 // machine for the URLs QuameVex calls. Answers are {"code":100000,"message":"…","data":…} with data
 // last, or another code and a message for an error. Countries, industries with their categories,
-// templates, users and the upgrade list come from seed.json; template thumbnails are drawn on request.
+// templates, users and the upgrade list come from seed.json; template thumbnails are drawn when it starts.
 // Sign-in is a plain stand-in: a code sent for a phone (printed on this console) logs that phone in;
 // an unknown phone answers 210006 so that the client registers it.
 using System;
@@ -29,6 +29,7 @@ namespace CloudServer
         readonly JArray users;
         readonly Dictionary<string, string> codes = new Dictionary<string, string>();
         readonly Random random = new Random();
+        readonly Dictionary<int, byte[]> thumbnails = new Dictionary<int, byte[]>();
 
         public Server(int port, string seedFile)
         {
@@ -36,6 +37,8 @@ namespace CloudServer
             users = (JArray)seed["users"];
             BaseUrl = string.Format("http://127.0.0.1:{0}/", port);
             listener.Prefixes.Add(BaseUrl);
+            foreach (JToken t in Templates())
+                thumbnails[(int)t["id"]] = Thumbnail(t);
         }
 
         public string BaseUrl { get; private set; }
@@ -84,7 +87,10 @@ namespace CloudServer
                 var query = Query(context.Request.Url.Query);
                 Match thumb = Regex.Match(path, @"^/thumb/(\d+)\.png$");
                 if (thumb.Success)
-                    Send(context, "image/png", Thumbnail(int.Parse(thumb.Groups[1].Value)));
+                {
+                    byte[] png;
+                    Send(context, "image/png", thumbnails.TryGetValue(int.Parse(thumb.Groups[1].Value), out png) ? png : null);
+                }
                 else if (path == "/file/prints/pc_upgrade/UpdateList.xml")
                     Send(context, "text/xml", Encoding.UTF8.GetBytes(UpdateList()));
                 else
@@ -254,11 +260,9 @@ namespace CloudServer
             return detail;
         }
 
-        byte[] Thumbnail(int id)
+        /// <summary>A template's thumbnail: its name and size on a label, drawn when the server starts.</summary>
+        static byte[] Thumbnail(JToken t)
         {
-            JToken t = Templates().FirstOrDefault(x => (int)x["id"] == id);
-            if (t == null)
-                return null;
             using (var bitmap = new Bitmap(256, 130))
             using (Graphics g = Graphics.FromImage(bitmap))
             using (var font = new Font(FontFamily.GenericSansSerif, 14))

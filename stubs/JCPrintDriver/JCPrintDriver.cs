@@ -1,7 +1,8 @@
 // Stand-in for the maker's driver of the serial (B3S-family) label printers. The printer is a COM
-// printer of the device folder that is online; each printed label is saved as PNG in
-// devices/printed/<printer>/, and print.log there records it with the darkness and label type in
-// force. With no online COM printer the calls return false and a message.
+// printer of the device folder that is online; each label goes to it as a 1-bit image over the serial
+// port at 115200 baud, taking the time that needs, and is saved as PNG in devices/printed/<printer>/,
+// where print.log records it with the darkness and label type in force. With no online COM printer
+// the calls return false and a message.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -9,6 +10,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using StandIn;
 
@@ -17,6 +19,8 @@ namespace JCPrintDriver
     public class JCLablePrintAPI
     {
         public static JCLablePrintAPI Instance { get; } = new JCLablePrintAPI();
+
+        const int BaudRate = 115200;
 
         string selectedPrinter;
         short darkness = 3;
@@ -104,6 +108,8 @@ namespace JCPrintDriver
                 {
                     done++;
                     ShowProgress(label, "English".Equals(language) ? string.Format("Printing {0}/{1}", done, total) : string.Format("正在打印 {0}/{1}", done, total));
+                    // Ten bits on the line for each byte of the 1-bit image.
+                    Thread.Sleep(page.Width * page.Height / 8 * 10 * 1000 / BaudRate);
                     int number = Directory.GetFiles(folder, "page-*.png").Length + 1;
                     string file = string.Format("page-{0:D4}.png", number);
                     page.Save(Path.Combine(folder, file), ImageFormat.Png);
@@ -115,14 +121,18 @@ namespace JCPrintDriver
             return true;
         }
 
+        /// <summary>Shows the progress on the caller's label, on its own thread, while its window is open.</summary>
         static void ShowProgress(Label label, string text)
         {
-            if (label == null)
-                return;
-            if (label.InvokeRequired && label.IsHandleCreated)
-                label.BeginInvoke((Action)(() => label.Text = text));
-            else
-                label.Text = text;
+            try
+            {
+                if (label != null && label.IsHandleCreated && !label.IsDisposed)
+                    label.BeginInvoke((Action)(() => label.Text = text));
+            }
+            catch (InvalidOperationException)
+            {
+                // The window closed meanwhile.
+            }
         }
     }
 

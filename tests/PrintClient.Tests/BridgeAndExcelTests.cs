@@ -19,10 +19,22 @@ namespace PrintClient.Tests
 {
     public partial class ProgramTests
     {
-        /// <summary>The page's script calling the program's "Cef" extension, off the UI thread as the page does.</summary>
+        /// <summary>
+        /// The page's script calling the program's "Cef" extension. The calls are made on the program's UI
+        /// thread, so that the windows they open are painted by that one thread: Mono's WinForms cannot
+        /// paint from two threads at once. While a call runs, the UI thread gets a desktop's steady
+        /// stream of events: the wait dialog's result is set from a worker thread, which its modal loop
+        /// notices only at its next event.
+        /// </summary>
         static Task<string> Page(string function, params object[] args)
         {
-            return Task.Run(() => CefRuntime.Invoke("Cef", function, args));
+            return Task.Run(() =>
+            {
+                Task<string> call = Task.Run(() => Ui.Run(() => CefRuntime.Invoke("Cef", function, args)));
+                while (!call.Wait(50))
+                    Ui.Form.BeginInvoke((Action)(() => { }));
+                return call.Result;
+            });
         }
 
         static string Label(int width = 240, int height = 160)
@@ -95,12 +107,12 @@ namespace PrintClient.Tests
         [Fact]
         public void TheWaitDialogCancelsWaiting()
         {
-            Task<string> print = Page("CommitPrintJob", "B3S", Label(), 400, "3", "1");
+            Task<string> print = Page("CommitPrintJob", "B3S", Label(), 20, "3", "1");
             FrmWait wait = Ui.WaitForForm<FrmWait>();
             wait.BeginInvoke((Action)(() => Ui.Field<Button>(wait, "button1").PerformClick()));
-            Assert.True(print.Wait(10000));
-            Assert.True(TestDevices.Printed("B3S", "*.png").Length < 400);
-            Ui.WaitUntil(() => TestDevices.Printed("B3S", "*.png").Length == 400, 60);
+            Assert.True(print.Wait(5000));
+            Assert.True(TestDevices.Printed("B3S", "*.png").Length < 20);
+            Ui.WaitUntil(() => TestDevices.Printed("B3S", "*.png").Length == 20);
         }
 
         [Fact]
@@ -120,7 +132,8 @@ namespace PrintClient.Tests
             string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "saved");
             Directory.CreateDirectory(folder);
             File.Delete(Path.Combine(folder, "shelf.jcp"));
-            Task<string> save = Page("ShowSaveFileDialog", "{\"name\":\"盒子\"}", "box");
+            // The save dialog runs on a thread of its own, which the caller joins: not the UI thread's part.
+            Task<string> save = Task.Run(() => CefRuntime.Invoke("Cef", "ShowSaveFileDialog", "{\"name\":\"盒子\"}", "box"));
             Ui.ChooseFile(Path.Combine(folder, ".jcp"));
             Assert.StartsWith("请输入模板名称！", Ui.AnswerMessageBox());
             Ui.ChooseFile(Path.Combine(folder, "shelf.jcp"));
@@ -128,7 +141,7 @@ namespace PrintClient.Tests
             Assert.Equal("shelf", save.Result);
             Assert.Equal("{\"name\":\"盒子\"}", File.ReadAllText(Path.Combine(folder, "shelf.jcp"), Encoding.GetEncoding("GB2312")));
 
-            save = Page("ShowSaveFileDialog", "{}", "box");
+            save = Task.Run(() => CefRuntime.Invoke("Cef", "ShowSaveFileDialog", "{}", "box"));
             Ui.ChooseFile(null);
             Assert.Equal("", save.Result);
         }

@@ -99,7 +99,7 @@ namespace PrintClient.Tests
         public static T WaitForForm<T>(Func<T, bool> match = null) where T : Form
         {
             T found = null;
-            WaitUntil(() => (found = OpenForms().OfType<T>().FirstOrDefault(f => f.Visible && (match == null || match(f)))) != null);
+            WaitUntil(() => (found = OpenForms().OfType<T>().FirstOrDefault(f => f.IsHandleCreated && f.Visible && (match == null || match(f)))) != null);
             return found;
         }
 
