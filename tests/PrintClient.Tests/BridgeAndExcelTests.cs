@@ -132,8 +132,7 @@ namespace PrintClient.Tests
             string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "saved");
             Directory.CreateDirectory(folder);
             File.Delete(Path.Combine(folder, "shelf.jcp"));
-            // The save dialog runs on a thread of its own, which the caller joins: not the UI thread's part.
-            Task<string> save = Task.Run(() => CefRuntime.Invoke("Cef", "ShowSaveFileDialog", "{\"name\":\"盒子\"}", "box"));
+            Task<string> save = Page("ShowSaveFileDialog", "{\"name\":\"盒子\"}", "box");
             Ui.ChooseFile(Path.Combine(folder, ".jcp"));
             Assert.StartsWith("请输入模板名称！", Ui.AnswerMessageBox());
             Ui.ChooseFile(Path.Combine(folder, "shelf.jcp"));
@@ -141,7 +140,7 @@ namespace PrintClient.Tests
             Assert.Equal("shelf", save.Result);
             Assert.Equal("{\"name\":\"盒子\"}", File.ReadAllText(Path.Combine(folder, "shelf.jcp"), Encoding.GetEncoding("GB2312")));
 
-            save = Task.Run(() => CefRuntime.Invoke("Cef", "ShowSaveFileDialog", "{}", "box"));
+            save = Page("ShowSaveFileDialog", "{}", "box");
             Ui.ChooseFile(null);
             Assert.Equal("", save.Result);
         }

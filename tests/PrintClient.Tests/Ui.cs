@@ -91,9 +91,22 @@ namespace PrintClient.Tests
             }
         }
 
+        /// <summary>
+        /// The open forms, read on the caller's thread: the UI thread may be waiting for a dialog of
+        /// another thread. A form that opens or closes meanwhile changes the list, which is then read again.
+        /// </summary>
         public static List<Form> OpenForms()
         {
-            return Run(() => Application.OpenForms.Cast<Form>().ToList());
+            while (true)
+            {
+                try
+                {
+                    return Application.OpenForms.Cast<Form>().ToList();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
         }
 
         public static T WaitForForm<T>(Func<T, bool> match = null) where T : Form
