@@ -87,6 +87,13 @@ namespace PrintClient.Tests
         }
 
         [Fact]
+        public void MillisecondsCountFromNineteenSeventyEightOClock()
+        {
+            Assert.Equal(new DateTime(2023, 11, 15, 6, 13, 20), DataFormatManager.ParseDateTimeFromDoulbe(1700000000000));
+            Assert.Equal(new DateTime(1970, 1, 1, 8, 0, 0), DataFormatManager.ParseDateTimeFromDoulbe(0));
+        }
+
+        [Fact]
         public void UtilChecks()
         {
             Assert.Equal("'", Util.CheckSql("a'b--"));

@@ -66,7 +66,7 @@ namespace QuameVex
         public static DateTime ParseDateTimeFromDoulbe(double dateTimeDou)
         {
             DateTime result = DateTime.Today;
-            result = Convert.ToDateTime(dateTimeDou);
+            result = new DateTime(1970, 1, 1, 8, 0, 0).AddMilliseconds(dateTimeDou);
             return result;
         }
 
