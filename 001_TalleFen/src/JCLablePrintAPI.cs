@@ -87,6 +87,7 @@ namespace TalleFen
         [DllImport("LabelPrintAPI.dll", EntryPoint = "LPADrawBitmap2")] protected static extern LPA_Result LPADrawBitmap2(IntPtr bitmap, int x, int y, int width, int height, int threshold);
         [DllImport("LabelPrintAPI.dll", EntryPoint = "LPADrawIcon")] protected static extern LPA_Result LPADrawIcon(IntPtr hIcon, int x, int y, int width, int height, int threshold);
         //////////////////// LPAAPI END ////////////////////
+        [DllImport("gdi32.dll")] private static extern bool DeleteObject(IntPtr hObject);
         public bool OpenPrinter(string printerName)
         {
             try
@@ -633,13 +634,21 @@ namespace TalleFen
             return false;
         }
         /// <summary>
-        /// GetHbitmap creates a new GDI bitmap handle from the Bitmap on every call. It is made
-        /// before the try block of the called overload, so a null bitmap throws here instead of
-        /// returning false.
+        /// GetHbitmap creates a new GDI bitmap handle from the Bitmap on every call, which is deleted
+        /// once drawn. It is made before the try block of the called overload, so a null bitmap
+        /// throws here instead of returning false.
         /// </summary>
         public bool DrawBitmap(Bitmap bitmap, double x, double y, double width, double height, int threshold = 192)
         {
-            return DrawBitmap(bitmap.GetHbitmap(), IntPtr.Zero, x, y, width, height, threshold);
+            IntPtr hBitmap = bitmap.GetHbitmap();
+            try
+            {
+                return DrawBitmap(hBitmap, IntPtr.Zero, x, y, width, height, threshold);
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
         /// <summary>
         /// The handles come from the caller. hPalette may be IntPtr.Zero, as the Bitmap overload

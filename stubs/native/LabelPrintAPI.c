@@ -2,8 +2,8 @@
    The printers are those of devices/printers.txt; label printers are the ones on USB ports. A job
    collects the draw calls (sizes and positions in 0.01 mm, as the caller passes them); CommitJob
    writes them to devices/printed/<printer>/job-NNNN.txt when the printer is online, else to
-   devices/queue/<printer>/ where the job waits. Bitmaps that libgdiplus can read are saved as PNG
-   beside the job. */
+   devices/queue/<printer>/ where the job waits. Bitmaps that libgdiplus can read are copied when
+   they are drawn, as a driver renders them then, and saved as PNG beside the job. */
 #include "devices.h"
 #include <dlfcn.h>
 #include <stdarg.h>
@@ -28,6 +28,10 @@ static size_t job_len, job_cap;
 static void *bitmaps[MAX_BITMAPS];
 static int bitmap_count;
 
+typedef int (*image_fn)(void *image);
+typedef int (*clone_image_fn)(void *image, void **clone);
+static void *gdiplus(const char *symbol);
+
 static void job_add(const char *format, ...)
 {
     char line[4096];
@@ -49,6 +53,9 @@ static void job_add(const char *format, ...)
 
 static void job_clear(void)
 {
+    image_fn dispose = (image_fn)gdiplus("GdipDisposeImage");
+    while (bitmap_count > 0 && dispose)
+        dispose(bitmaps[--bitmap_count]);
     job_len = 0;
     if (job_text)
         job_text[0] = '\0';
@@ -392,12 +399,13 @@ int LPADrawBitmap(void *hBitmap, void *hPalette, int x, int y, int width, int he
     unsigned int pixelWidth = 0, pixelHeight = 0;
     image_size_fn get_width = (image_size_fn)gdiplus("GdipGetImageWidth");
     image_size_fn get_height = (image_size_fn)gdiplus("GdipGetImageHeight");
+    clone_image_fn clone = (clone_image_fn)gdiplus("GdipCloneImage");
     int readable;
     if (!hBitmap || !begin_draw())
         return LPA_PARAM_ERROR;
     readable = get_width && get_height && get_width(hBitmap, &pixelWidth) == 0 && get_height(hBitmap, &pixelHeight) == 0;
-    if (readable && bitmap_count < MAX_BITMAPS) {
-        bitmaps[bitmap_count++] = hBitmap;
+    if (readable && clone && bitmap_count < MAX_BITMAPS && clone(hBitmap, &bitmaps[bitmap_count]) == 0) {
+        bitmap_count++;
         job_add("bitmap x=%d y=%d width=%d height=%d threshold=%d pixels=%ux%u png=%d",
                 x, y, width, height, threshold, pixelWidth, pixelHeight, bitmap_count);
     } else {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using QuameVex;
@@ -90,6 +91,17 @@ namespace PrintClient.Tests
             Assert.Equal(5, TestDevices.Printed(TestDevices.LabelPrinter, "job-*.png").Length);
             using (var page = new Bitmap(TestDevices.Printed(TestDevices.LabelPrinter, "job-*.png")[0]))
                 Assert.Equal(40, page.Width);
+            using (var large = new Bitmap(2000, 2000))
+            {
+                long before = Process.GetCurrentProcess().WorkingSet64;
+                for (int i = 0; i < 30; i++)
+                {
+                    Assert.True(TalleFen.TalleFen.Api.StartJob(5, 3));
+                    Assert.True(TalleFen.TalleFen.Api.DrawBitmap(large, 0, 0, 5, 3));
+                    TalleFen.TalleFen.Api.AbortJob();
+                }
+                Assert.InRange(Process.GetCurrentProcess().WorkingSet64 - before, long.MinValue, 200L << 20);
+            }
 
             TestDevices.Use("B11 Label Printer,USB001,offline");
             Assert.False(TalleFen.TalleFen.JCDrawBitmap(bitmaps[0], 5, 3, 0));
