@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using QuameVex;
 using QuameVex.VersionUpgrade;
 using Xunit;
@@ -73,6 +76,8 @@ namespace PrintClient.Tests
         {
             string msg = string.Empty, token = string.Empty;
             string phone = "139" + new Random().Next(10000000, 99999999);
+            Assert.False(UserManager.Instance.GetUserLogin("1", phone, "secret", "86", ref msg, ref token));
+            Assert.Equal("用户未注册", msg);
             Assert.False(UserManager.Instance.GetUserLogin("2", phone, "000000", "86", ref msg, ref token));
             Assert.Equal("验证码错误", msg);
             string code = UserManager.Instance.GetMessageCode("86", phone, ref msg);
@@ -82,6 +87,44 @@ namespace PrintClient.Tests
             msg = string.Empty;
             Assert.Equal(string.Empty, UserManager.Instance.GetMessageCode("86", "not a phone", ref msg));
             Assert.Equal("手机号码格式不正确", msg);
+
+            phone = "139" + new Random().Next(10000000, 99999999);
+            code = UserManager.Instance.GetMessageCode("86", phone, ref msg);
+            Assert.True(UserManager.Instance.UserRegister(phone, "a&b+c #1", "86", code, ref token, ref msg), msg);
+            Assert.True(UserManager.Instance.GetUserLogin("1", phone, "a&b+c #1", "86", ref msg, ref token), msg);
+        }
+
+        /// <summary>The method, Authorization header and body of the request a call sends to a server on this machine.</summary>
+        static string[] Capture(Action<string> call)
+        {
+            string url = "http://127.0.0.1:" + CloudFixture.FreePort() + "/";
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add(url);
+                listener.Start();
+                Task sent = Task.Run(() => call(url));
+                HttpListenerContext context = listener.GetContext();
+                string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                byte[] reply = Encoding.UTF8.GetBytes("{\"code\":210003,\"message\":\"no\"}");
+                context.Response.OutputStream.Write(reply, 0, reply.Length);
+                context.Response.Close();
+                sent.Wait();
+                return new[] { context.Request.HttpMethod, context.Request.Headers["Authorization"], body };
+            }
+        }
+
+        [Fact]
+        public void RequestBodiesGoAsUtf8AndCredentialsAsBasicAuthorization()
+        {
+            string msg = string.Empty, token = string.Empty;
+            string[] login = Capture(url =>
+            {
+                CloudFixture.PointAt(url, url);
+                UserManager.Instance.GetUserLogin("1", "13800138000", "密码1", "86", ref msg, ref token);
+            });
+            Assert.Equal("密码1", (string)JObject.Parse(login[2])["data"][0]["password"]);
+            string[] put = Capture(url => Cloud.Instance.Request_WebRequest(url + "user", 5000, "ann", "pw", "PUT", "{\"name\":\"张\"}"));
+            Assert.Equal(new[] { "PUT", "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("ann:pw")), "{\"name\":\"张\"}" }, put);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using QuameVex;
 using Xunit;
 
@@ -49,8 +50,8 @@ namespace PrintClient.Tests
         [Fact]
         public void ExcelRowsBecomeNumberedArrays()
         {
-            var dt = Table(new object[] { "pen", 2 }, new object[] { DBNull.Value, 5 });
-            Assert.Equal("\"1\":[\"pen\",2],\"2\":[\"\",5] ", DataFormatManager.DataTableExcelToJson(dt));
+            var dt = Table(new object[] { "pen", 2 }, new object[] { DBNull.Value, 5 }, new object[] { "say \"hi\"", 1 });
+            Assert.Equal("\"1\":[\"pen\",2],\"2\":[\"\",5],\"3\":[\"say \\\"hi\\\"\",1] ", DataFormatManager.DataTableExcelToJson(dt));
             Assert.Equal("{\"goods\"}", DataFormatManager.DataTableExcelToJson(Table()));
         }
 
@@ -61,6 +62,26 @@ namespace PrintClient.Tests
             Assert.Equal("[{\"name\":\"pen\",\"count\":2},{\"name\":\"ink\",\"count\":3}]",
                 DataFormatManager.DataTableToJson(Table(new object[] { "pen", 2 }, new object[] { "ink", 3 })));
             Assert.Equal("{\"goods\"}", DataFormatManager.DataTableToJson(Table()));
+
+            var odd = new DataTable("odd");
+            odd.Columns.Add("name", typeof(string));
+            odd.Columns.Add("ok", typeof(bool));
+            odd.Columns.Add("note", typeof(string));
+            odd.Rows.Add("a \"b\" \\c", true, DBNull.Value);
+            JObject parsed = JObject.Parse(DataFormatManager.DataTableToJson(odd));
+            Assert.Equal("a \"b\" \\c", (string)parsed["name"]);
+            Assert.True((bool)parsed["ok"]);
+            Assert.Equal(JTokenType.Null, parsed["note"].Type);
+        }
+
+        [Fact]
+        public void OtherTableFormatsFitAnyTable()
+        {
+            var values = new DataTable("values");
+            values.Columns.Add("v", typeof(double));
+            values.Rows.Add(123456.789012345);
+            Assert.Equal("[[123456.789012345]]", DataFormatManager.GetCustomFormatResult(values, 0));
+            Assert.Equal("{}", DataFormatManager.GetJsonFormatResult(new DataTable()));
         }
 
         [Fact]
@@ -72,6 +93,7 @@ namespace PrintClient.Tests
             Assert.Equal("100000", DataFormatManager.GetValInJson(json, "code"));
             Assert.Equal("\"x\"", DataFormatManager.GetValInJson(json, "last"));
             Assert.Equal(string.Empty, DataFormatManager.GetValInJson(json, "none"));
+            Assert.Equal("b", DataFormatManager.GetJson("{\"a\":\"b\"}")["a"]);
         }
 
         [Fact]
@@ -98,6 +120,8 @@ namespace PrintClient.Tests
         {
             Assert.Equal("'", Util.CheckSql("a'b--"));
             Assert.Equal(string.Empty, Util.CheckSql("plain"));
+            Assert.True(DataFormatManager.IsIllegalSqlStr("UPDATE goods SET price=1"));
+            Assert.False(DataFormatManager.IsIllegalSqlStr("plain"));
             Assert.True(Util.CheckPhone("13800138000"));
             Assert.False(Util.CheckPhone("12800138000"));
             Assert.True(Util.CheckWorldMobileFormat("+44 7911123456"));
@@ -129,10 +153,12 @@ namespace PrintClient.Tests
             Assert.Empty(TemplateManager.Instance.GetFileNameList(dir));
             File.WriteAllText(Path.Combine(dir, "12_1600000000.png"), "");
             File.WriteAllText(Path.Combine(dir, "7.png"), "");
+            File.WriteAllText(Path.Combine(dir, "README"), "");
             var ids = TemplateManager.Instance.GetFileNameList(dir);
             ids.Sort();
-            Assert.Equal(new[] { "12", "7" }, ids);
+            Assert.Equal(new[] { "12", "7", "README" }, ids);
             Assert.Contains(Path.Combine(dir, "7"), TemplateManager.Instance.GetFileFullNameList(dir));
+            Assert.Contains(Path.Combine(dir, "README"), TemplateManager.Instance.GetFileFullNameList(dir));
         }
     }
 }

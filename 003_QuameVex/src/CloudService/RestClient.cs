@@ -112,7 +112,7 @@ namespace CloudService
 
             if (!string.IsNullOrEmpty(this.PostData) && this.Method == HttpVerb.POST)
             {
-                var bytes = System.Text.Encoding.GetEncoding("gbk").GetBytes(this.PostData);
+                var bytes = System.Text.Encoding.UTF8.GetBytes(this.PostData);
                 request.ContentLength = bytes.Length;
 
                 using (var writeStream = GetWriteStream(request))
@@ -123,7 +123,7 @@ namespace CloudService
 
             if (!string.IsNullOrEmpty(this.PostData) && this.Method == HttpVerb.PUT)
             {
-                var bytes = System.Text.Encoding.GetEncoding("gbk").GetBytes(this.PostData);
+                var bytes = System.Text.Encoding.UTF8.GetBytes(this.PostData);
                 request.ContentLength = bytes.Length;
 
                 using (var writeStream = GetWriteStream(request))

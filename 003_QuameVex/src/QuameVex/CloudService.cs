@@ -239,7 +239,7 @@ namespace QuameVex
                         break;
 
                     case "PUT":
-                        rootObj = instance.PostRequest(username, password, null, url, HttpVerb.PUT);
+                        rootObj = instance.PostRequest(username, password, jsonString, url, HttpVerb.PUT);
                         break;
                 }
             }
@@ -302,7 +302,7 @@ namespace QuameVex
             client.Phone = userName;
             client.Password = pwd;
             client.ContentType = "application/Json;charset=UTF-8";
-            client.Token = this.Token;
+            client.Token = GetAuthorization(userName, pwd);
             var response = client.MakeRequest();  //获取post后的响应结果
             return this.DeserializeJsonResult(response);
         }

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Text;
 using System.Globalization;
+using Newtonsoft.Json;
 
 namespace QuameVex
 {
@@ -45,12 +47,12 @@ namespace QuameVex
                         format = new XmlDataFormatManager();
                         break;
                 }
-                DataFormatSet.Add(formatType, format);
+                DataFormatSet.TryAdd(formatType, format);
             }
             return format;
         }       
 
-        private static Dictionary<FormatType, JCSassDataFormat> DataFormatSet = new Dictionary<FormatType, JCSassDataFormat>();
+        private static ConcurrentDictionary<FormatType, JCSassDataFormat> DataFormatSet = new ConcurrentDictionary<FormatType, JCSassDataFormat>();
         #region 辅助函数
 
         /// <summary>
@@ -183,7 +185,8 @@ namespace QuameVex
             if (resultDT.Columns.Count < startColIndex)
                 return response;
 
-            int maxLength = ((resultDT.Columns.Count - startColIndex) * resultDT.Rows.Count * 15);
+            //每个值最多24个字符加逗号，每列另有"[" "]"两个字符，开头还有一个"["
+            int maxLength = 1 + (resultDT.Columns.Count - startColIndex) * (resultDT.Rows.Count * 25 + 2);
             char[] chars = new char[maxLength];
             string doubleType = "],";//行分隔符
             int arrayIndex = 0;
@@ -229,7 +232,7 @@ namespace QuameVex
                     arrayIndex += keyValue.Length;
                 }
             }
-            response = keyValue.Substring(0, keyValue.LastIndexOf(','))+"}";
+            response = keyValue.TrimEnd(',') + "}";
             return response;
         }
 
@@ -473,7 +476,7 @@ namespace QuameVex
                     string[] so = s.Split('|');
                     foreach (string mystr in so)
                     {
-                        if(Str.IndexOf(mystr)>=0)
+                        if(Str.IndexOf(mystr, StringComparison.OrdinalIgnoreCase)>=0)
                        {
                             result = true;
                             break;
@@ -506,13 +509,11 @@ namespace QuameVex
                     result.Append(":");
                     if (dt.Rows[0][j].GetType() == typeof(string))
                     {
-                        result.Append("\"");
-                        result.Append(dt.Rows[0][j].ToString());
-                        result.Append("\"");
+                        result.Append(JsonConvert.ToString(dt.Rows[0][j].ToString()));
                     }
                     else
                     {
-                        result.Append(dt.Rows[0][j].ToString());
+                        result.Append(JsonConvert.ToString(dt.Rows[0][j]));
                     }
                     result.Append(",");
                 }
@@ -535,13 +536,11 @@ namespace QuameVex
                         result.Append(":");
                         if (dt.Rows[i][j].GetType() == typeof(string))
                         {
-                            result.Append("\"");
-                            result.Append(dt.Rows[i][j].ToString());
-                            result.Append("\"");
+                            result.Append(JsonConvert.ToString(dt.Rows[i][j].ToString()));
                         }
                         else
                         {
-                            result.Append(dt.Rows[i][j].ToString());
+                            result.Append(JsonConvert.ToString(dt.Rows[i][j]));
                         }
                         result.Append(",");
                     }
@@ -555,7 +554,7 @@ namespace QuameVex
             }
             else
             {
-                return string.Format("{{\"{0}\"}}", dt.TableName.ToString());
+                return string.Format("{{\"{0}\"}}", dt?.TableName);
             }
         }
 
@@ -585,13 +584,11 @@ namespace QuameVex
                     {
                         if (dt.Rows[i][j].GetType() == typeof(string) || dt.Rows[i][j].GetType() == typeof(System.DBNull))
                         {
-                            result.Append("\"");
-                            result.Append(dt.Rows[i][j].ToString());
-                            result.Append("\"");
+                            result.Append(JsonConvert.ToString(dt.Rows[i][j].ToString()));
                         }
                         else
                         {
-                            result.Append(dt.Rows[i][j].ToString());
+                            result.Append(JsonConvert.ToString(dt.Rows[i][j]));
                         }
                         result.Append(",");
                     }
@@ -605,14 +602,14 @@ namespace QuameVex
             }
             else
             {
-                return string.Format("{{\"{0}\"}}", dt.TableName.ToString());
+                return string.Format("{{\"{0}\"}}", dt?.TableName);
             }
         }
 
 
         public static Dictionary<string, string> GetJson(string jsonString)
         {
-            System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(Dictionary<string, string>));
+            System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(Dictionary<string, string>), new System.Runtime.Serialization.Json.DataContractJsonSerializerSettings { UseSimpleDictionaryFormat = true });
             MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(jsonString));
             Dictionary<string, string> obj = (Dictionary<string, string>)ser.ReadObject(stream);
             return obj;

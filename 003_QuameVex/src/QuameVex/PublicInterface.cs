@@ -26,7 +26,7 @@ namespace QuameVex
         /// <param name="filePath"></param>
         /// <returns></returns>
         [DllImport("kernel32")]
-        private static extern long WritePrivateProfileString(string section, string key,
+        private static extern int WritePrivateProfileString(string section, string key,
             string val, string filePath);
         /// <summary>
         /// 获得ini文件

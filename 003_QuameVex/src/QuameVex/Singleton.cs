@@ -17,16 +17,19 @@ namespace QuameVex
             get
             {
                 // The outer check avoids locking once the instance exists. The inner check stops
-                // two waiting threads from both constructing it.
-                if (_instance == null)
+                // two waiting threads from both constructing it. The field is read once into a
+                // local, so a FreeInstance on another thread cannot make this return null.
+                T instance = _instance;
+                if (instance == null)
                 {
                     lock (_lockHelper)
                     {
                         if (_instance == null)
                             _instance = new T();
+                        instance = _instance;
                     }
                 }
-                return _instance;
+                return instance;
             }
         }
 

@@ -185,9 +185,7 @@ namespace QuameVex
             TemplateInfo tInfo = new TemplateInfo();
             try
             {
-                // keywords is inserted without URL encoding, so spaces, '&' or '#' would change
-                // the query.
-                string url = string.Format("{0}/template/list?from=3&limit=9999&keywords={1}&lang=zh-cn", CloudService.Instance.PrintURL, keywords);
+                string url = string.Format("{0}/template/list?from=3&limit=9999&keywords={1}&lang=zh-cn", CloudService.Instance.PrintURL, Uri.EscapeDataString(keywords));
                 var result = CloudService.Instance.Request_WebRequest(url, 35000, null, "POST", string.Empty);
                 tInfo.Success = result.Success;
                 tInfo.Message = result.Message;
@@ -221,7 +219,7 @@ namespace QuameVex
             TemplateInfo tInfo = new TemplateInfo();
             try
             {
-                string url = string.Format("{0}/platformTemplate/lists?platform_id=2&limit=9999&keywords={1}&lang=zh-cn", CloudService.Instance.PrintURL, keywords);
+                string url = string.Format("{0}/platformTemplate/lists?platform_id=2&limit=9999&keywords={1}&lang=zh-cn", CloudService.Instance.PrintURL, Uri.EscapeDataString(keywords));
                 var result = CloudService.Instance.Request_WebRequest(url, 35000, null, "POST", string.Empty);
                 tInfo.Success = result.Success;
                 tInfo.Message = result.Message;
@@ -255,7 +253,7 @@ namespace QuameVex
             TemplateInfo tInfo = new TemplateInfo();
             try
             {
-                string url = string.Format("{0}/platformTemplate/lists?is_private=0&platform_id=2&limit=9999&keywords={1}&lang=zh-cn", CloudService.Instance.PrintURL, keywords);
+                string url = string.Format("{0}/platformTemplate/lists?is_private=0&platform_id=2&limit=9999&keywords={1}&lang=zh-cn", CloudService.Instance.PrintURL, Uri.EscapeDataString(keywords));
                 var result = CloudService.Instance.Request_WebRequest(url, 35000, null, "POST", string.Empty);
                 tInfo.Success = result.Success;
                 tInfo.Message = result.Message;
@@ -553,9 +551,9 @@ namespace QuameVex
             }
             catch (Exception ex)
             {
-                // A parse failure is written to the console rather than to LogInfoManager, and it
-                // returns null. Callers then return that null as though the request had succeeded.
-                Console.WriteLine(ex.ToString());
+                // A parse failure is logged and returns null. Callers then return that null as
+                // though the request had succeeded.
+                LogInfoManager.Log(string.Format("[{0}]:{1}", System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message));
                 return null;
             }
         }
@@ -577,12 +575,12 @@ namespace QuameVex
             {
                 // The template id is the part before the first underscore. The extension is
                 // removed as well for names with no underscore, so "12_1600000000.png" and
-                // "12.png" both give "12".
+                // "12.png" both give "12"; a name with no extension is kept as it is.
                 string[] arr = file.Name.Split('_');
                 string extendFile = Path.GetExtension(file.FullName);
                 // Replace removes every occurrence of the extension text, not only the one at the
                 // end.
-                rt.Add(arr[0].Replace(extendFile, string.Empty));
+                rt.Add(extendFile.Length == 0 ? arr[0] : arr[0].Replace(extendFile, string.Empty));
             }
 
             return rt;
@@ -604,8 +602,8 @@ namespace QuameVex
             {
                 string extendFile = Path.GetExtension(file.FullName);
                 // This removes the extension text wherever it appears in the full path, including
-                // in directory names.
-                rt.Add(file.FullName.Replace(extendFile, string.Empty));
+                // in directory names; a name with no extension is kept as it is.
+                rt.Add(extendFile.Length == 0 ? file.FullName : file.FullName.Replace(extendFile, string.Empty));
             }
 
             return rt;

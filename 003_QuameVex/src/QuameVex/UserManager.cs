@@ -39,17 +39,17 @@ namespace QuameVex
                 switch (type)
                 {
                     case "1"://密码登陆
-                        url = string.Format("{0}/login?type={1}&phone={2}&password={3}&lang={4}", urlPrefix, type, phone,password, lang);
+                        url = string.Format("{0}/login?type={1}&phone={2}&password={3}&lang={4}", urlPrefix, type, Uri.EscapeDataString(phone), Uri.EscapeDataString(password), lang);
                         break;
                     case "2"://验证码登陆
 
-                        url = string.Format("{0}/login?type={1}&phone={2}&code={3}&lang={4}", urlPrefix, type, phone, password, lang);
+                        url = string.Format("{0}/login?type={1}&phone={2}&code={3}&lang={4}", urlPrefix, type, Uri.EscapeDataString(phone), Uri.EscapeDataString(password), lang);
                         break;
                       
                 }
 
                                 
-                string postContent = "{\"data\":[{\"type\":\"" + type + "\",\"phone\":\"" + phone + "\",\"password\":\"" + password + "\"}]}";
+                string postContent = "{\"data\":[{\"type\":\"" + type + "\",\"phone\":\"" + phone + "\",\"password\":" + JsonConvert.ToString(password) + "}]}";
 
                 CloudService.Instance.UserName = phone;
                 CloudService.Instance.PassWord = password;
@@ -65,7 +65,7 @@ namespace QuameVex
                         token = CloudService.Instance.Token;
                         result = true;
                     }
-                    else if (response.Code == StatusCode.NoRegister)
+                    else if (response.Code == StatusCode.NoRegister && type == "2")//验证码登陆的新号码自动注册
                     {
                         if (UserRegister(phone, "12345678", countryCode, password, ref token, ref msg, lang))
                         {
@@ -229,7 +229,7 @@ namespace QuameVex
                     urlPrefix = CloudService.Instance.SyvotroSassURL;
                 }
 
-                url = string.Format("{0}/app/user/register?phone={1}&password={2}&country_code={3}&province={4}&city={5}&system_type={6}&code={7}", urlPrefix, phone, password, countryCode, "", "", 3, messageCode);
+                url = string.Format("{0}/app/user/register?phone={1}&password={2}&country_code={3}&province={4}&city={5}&system_type={6}&code={7}", urlPrefix, Uri.EscapeDataString(phone), Uri.EscapeDataString(password), countryCode, "", "", 3, Uri.EscapeDataString(messageCode));
 
                 CloudService.Instance.UserName = phone;
                 CloudService.Instance.PassWord = password;
