@@ -159,8 +159,7 @@ namespace QuameVex
             double result = oriValue;
             if (!double.IsNaN(oriValue))
             {
-                definedProvider.NumberDecimalDigits = digiNum;
-                result = Convert.ToDouble(oriValue.ToString("F", definedProvider));
+                result = Convert.ToDouble(oriValue.ToString("F" + digiNum, definedProvider));
             }
             return result;
         }
