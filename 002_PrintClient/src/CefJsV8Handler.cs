@@ -52,7 +52,7 @@ namespace PrintClient
                         }
                         else if (cefV8Value.IsDouble)
                         {
-                            parameters[i] = cefV8Value.GetIntValue();
+                            parameters[i] = cefV8Value.GetDoubleValue();
                         }
                         else if (cefV8Value.IsArray)
                         {

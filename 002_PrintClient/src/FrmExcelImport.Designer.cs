@@ -135,6 +135,7 @@ namespace PrintClient
             // 
             // PanelCheckBox
             // 
+            this.PanelCheckBox.AutoScroll = true;
             this.PanelCheckBox.Font = new System.Drawing.Font("微软雅黑", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.PanelCheckBox.Location = new System.Drawing.Point(3, 26);
             this.PanelCheckBox.Name = "PanelCheckBox";

@@ -17,8 +17,8 @@ namespace PrintClient
         public event TransfDelegate TransfEvent;
         private String GlobalLanguage { get; set; }
         /// <summary>
-        /// Static, so every instance of this dialog shares it and it outlives the form. Closing
-        /// clears its rows but keeps the columns and the reference.
+        /// Static, so every instance of this dialog shares it. Closing clears its rows and drops
+        /// the reference, so the next dialog starts with no file.
         /// </summary>
         private static DataTable ExcelDataTable;
 
@@ -44,11 +44,12 @@ namespace PrintClient
                 if (Excelfileinfo.ShowDialog() == DialogResult.OK)
                 {
                     FilePath = Excelfileinfo.FileName;
-                    LblFileName.Text = FilePath;
                 }
-                // Cancelling leaves the previous table, grid and field controls unchanged.
+                // Cancelling, or a file that cannot be read, leaves the previous table, grid, file
+                // name and field controls unchanged.
                 if (FilePath==null) return;
                 ExcelDataTable = ExcelHelper.Import(FilePath).Copy();
+                LblFileName.Text = FilePath;
                 DGExcel.DataSource = ExcelDataTable;
 
                 List<String> ExcelRow = new List<String>();
@@ -62,6 +63,8 @@ namespace PrintClient
                 }
 
                 // Removes the previous file's fields so that picking another file replaces them.
+                for (int i = PanelCheckBox.Controls.Count - 1; i >= 0; i--)
+                    PanelCheckBox.Controls[i].Dispose();
                 PanelCheckBox.Controls.Clear();
                 // Each row sits 45 px below the last, and its combo box sits 4 px above its check
                 // box. For example, the second row has the check box at top 65 and the combo box
@@ -80,7 +83,7 @@ namespace PrintClient
                     CheckBox check = new CheckBox
                     {
                         Name = string.Format("chk{0}", i.ToString()),
-                        Text = string.Format(ExcelRow[i].ToString(), i),
+                        Text = ExcelRow[i].ToString(),
                         Location = new System.Drawing.Point(left, top),
                         Size = new System.Drawing.Size(111, 21),
                         Checked = true,
@@ -128,8 +131,8 @@ namespace PrintClient
             List<String> FileldName = new List<string>();
             List<String> ColumnType = new List<string>();
             // Controls enumerate in the order they were added: for each column a check box, then
-            // its combo box. Every combo box starts at index 0, so ColumnType gets one entry per
-            // column, while FileldName gets only the checked columns.
+            // its combo box. Both lists get an entry only for the checked columns, so the types
+            // line up with the names.
             foreach (Control control in PanelCheckBox.Controls)
             { 
                 if (control is CheckBox)
@@ -141,7 +144,7 @@ namespace PrintClient
                 } 
                 if (control is ComboBox)
                 {
-                    if (((ComboBox)control).SelectedIndex>-1)
+                    if (((ComboBox)control).SelectedIndex>-1 && ((CheckBox)PanelCheckBox.Controls[control.Name.Replace("comboBox", "chk")]).Checked)
                     {
                         ColumnType.Add(control.Text);
                     }
@@ -199,6 +202,7 @@ namespace PrintClient
         private void FrmExcelImport_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (ExcelDataTable!=null)  ExcelDataTable.Clear();
+            ExcelDataTable = null;
         }
 
         private void BtnExampleTemplate_Click(object sender, EventArgs e)

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Reflection;
@@ -34,6 +35,11 @@ namespace PrintClient
 
         #region private fields & props
         private CefWebBrowser browser;
+
+        /// <summary>
+        /// The template list's hover details, one tool tip for the life of the form.
+        /// </summary>
+        private ToolTip toolTip = new ToolTip();
 
         /// <summary>
         /// 版本
@@ -300,6 +306,7 @@ namespace PrintClient
             imageListIndustry.Images.Clear();
             listViewIndustry.Dispose();
             imageListIndustry.Dispose();
+            toolTip.Dispose();
         }
 
         private void listViewIndustry_ItemMouseHover(object sender, ListViewItemMouseHoverEventArgs e)
@@ -309,7 +316,6 @@ namespace PrintClient
             // clearing both lists.
             int selectedIndex = e.Item.ImageIndex; //获取选择项的下标索引  
 
-            ToolTip toolTip = new ToolTip();
             string templateSize = "0mm*0mm";
             string rotateTxt = "--";
             string cableDirectionTxt = "无";
@@ -400,9 +406,10 @@ namespace PrintClient
                     filePath = Regex.Replace(filePath, "#", "%23");//#不转义无法发送
                     var frame = GlobalDef.cefWebBrowser.Browser.GetMainFrame();
                     // Every argument goes to the script as a single-quoted string, numbers
-                    // included. Width 40 and height 30 arrive as '40' and '30'.
-                    var pars = "base.drawBoardRender('" + filePath + "','" + EscapeJsString(templateName) + "','" + width + "','" + height +
-                        "','" + rotate + "','" + cable_direction + "','" + cable_length + "','" + templateType +
+                    // included. Width 40 and height 30.5 arrive as '40' and '30.5', with a dot
+                    // whatever the system culture.
+                    var pars = "base.drawBoardRender('" + filePath + "','" + EscapeJsString(templateName) + "','" + width.ToString(CultureInfo.InvariantCulture) + "','" + height.ToString(CultureInfo.InvariantCulture) +
+                        "','" + rotate.ToString(CultureInfo.InvariantCulture) + "','" + cable_direction + "','" + cable_length.ToString(CultureInfo.InvariantCulture) + "','" + templateType +
                         "','" + EscapeJsString(machine_name) + "');";
 
                     // The dialog closes right after the script is queued. TransfEvent and
@@ -531,9 +538,9 @@ namespace PrintClient
                     sb.Append(item.Id).Append(",")
                         .Append(item.One_code).Append(",")
                         .Append(item.TemplateName).Append(",")
-                        .Append(item.Width).Append(",")
-                        .Append(item.Height).Append(",")
-                        .Append(item.Rotate).Append(",")
+                        .Append(item.Width.ToString(CultureInfo.InvariantCulture)).Append(",")
+                        .Append(item.Height.ToString(CultureInfo.InvariantCulture)).Append(",")
+                        .Append(item.Rotate.ToString(CultureInfo.InvariantCulture)).Append(",")
                         .Append(item.Cable_direction).Append(",")
                         .Append(item.Cable_length).Append(",")
                         .Append(item.LableType).Append(",")
@@ -743,8 +750,8 @@ namespace PrintClient
                         newDatatable.ImportRow(row);
                     }
 
-                    // A row whose name and code both match is imported twice and listed twice.
-                    rs = _temp.Select(" one_code like '%" + keyWord + "%'");
+                    // A row whose name matched above is not imported again for its code.
+                    rs = _temp.Select(" one_code like '%" + keyWord + "%' and not templateName like '%" + keyWord + "%'");
                     for (int i = 0; i < rs.Count(); i++)
                     {
                         row = rs[i];
@@ -887,9 +894,9 @@ namespace PrintClient
                                 sb.Append(industryTemplateList[i].Id).Append(",")
                                     .Append(industryTemplateList[i].One_code).Append(",")
                                     .Append(industryTemplateList[i].TemplateName).Append(",")
-                                    .Append(industryTemplateList[i].Width).Append(",")
-                                    .Append(industryTemplateList[i].Height).Append(",")
-                                    .Append(industryTemplateList[i].Rotate).Append(",")
+                                    .Append(industryTemplateList[i].Width.ToString(CultureInfo.InvariantCulture)).Append(",")
+                                    .Append(industryTemplateList[i].Height.ToString(CultureInfo.InvariantCulture)).Append(",")
+                                    .Append(industryTemplateList[i].Rotate.ToString(CultureInfo.InvariantCulture)).Append(",")
                                     .Append(industryTemplateList[i].Cable_direction).Append(",")
                                     .Append(industryTemplateList[i].Cable_length).Append(",")
                                     .Append(industryTemplateList[i].LableType).Append(",")

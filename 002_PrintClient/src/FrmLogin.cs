@@ -63,8 +63,8 @@ namespace PrintClient
 
         private void btnCancle_Click(object sender, EventArgs e)
         {
-            Dispose();
             this.Close();
+            Dispose();
         }
 
         private void FrmLogin_Load(object sender, EventArgs e)
@@ -123,8 +123,8 @@ namespace PrintClient
 
             string msg = string.Empty;
 
-            // A blank entry or the untouched placeholder counts as no number.
-            if (phoneNum.Trim().Length == 0 || "请输入手机号".Equals(phoneNum))
+            // A blank entry or the untouched placeholder, raw or translated, counts as no number.
+            if (phoneNum.Trim().Length == 0 || "请输入手机号".Equals(phoneNum) || MultiLanguage.FormatLanguageText(this.Name, this.GlobalLanguage, "请输入手机号").Equals(phoneNum))
             {
                 this.LblCodeLoginMsg.Visible = true;
                 this.LblCodeLoginMsg.Text = MultiLanguage.FormatLanguageText(this.Name, this.GlobalLanguage, "请输入手机号码");
@@ -160,8 +160,8 @@ namespace PrintClient
         /// <param name="e"></param>
         private void BtnCodeCancle_Click(object sender, EventArgs e)
         {
-            Dispose();
             this.Close();
+            Dispose();
         }
 
         /// <summary>
@@ -209,15 +209,11 @@ namespace PrintClient
                     // written.
                     loginEvent(this, userInfo);
                     isCheck = true; 
-                    // An existing token file is left as it is; a new one holds the phone on the
-                    // first line and the token on the second.
-                    if (!System.IO.File.Exists(GlobalDef.LoginTokenSavePath))
-                    {
-                        StringBuilder content = new StringBuilder();
-                        content.Append(userInfo.Phone).AppendLine().Append(userInfo.Token);
-                        FileTools.CreateFile(GlobalDef.LoginTokenSavePath, content);
-
-                    }
+                    // The token file, replaced if an earlier login left one, holds the phone on
+                    // the first line and the token on the second.
+                    StringBuilder content = new StringBuilder();
+                    content.Append(userInfo.Phone).AppendLine().Append(userInfo.Token);
+                    FileTools.CreateFile(GlobalDef.LoginTokenSavePath, content);
                     // Hide rather than Close, so FormClosing and logOutEvent do not fire here.
                     this.Hide();
 
@@ -246,8 +242,10 @@ namespace PrintClient
             }
             catch (Exception ex)
             {
-                // Exceptions are only logged; the message label is left as it was.
+                // Exceptions are logged and shown in the message label.
                 LogInfoManager.Log(string.Format("[{0}]:{1}", System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message));
+                this.LblCodeLoginMsg.Visible = true;
+                this.LblCodeLoginMsg.Text = ex.Message;
             }
         }
 

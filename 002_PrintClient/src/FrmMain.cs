@@ -10,6 +10,7 @@ using PrintClient.CustomerController;
 using PrintClient.Websocket;
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Management;
 using System.Reflection;
@@ -314,8 +315,8 @@ namespace PrintClient
             if (MessageBox.Show(MultiLanguage.FormatLanguageText(milepostName, MultiLanguage.GetDefaultLanguage(), "是否确认退出精臣云打印？"),
                 MultiLanguage.FormatLanguageText(milepostName, MultiLanguage.GetDefaultLanguage(), "退出"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
             {
-                this.Dispose();
                 this.Close();
+                this.Dispose();
             }
         }
         /// <summary>
@@ -433,8 +434,8 @@ namespace PrintClient
             filePath = Regex.Replace(filePath, @"\\", @"/");
             filePath = Regex.Replace(filePath, "#", "%23");
             // String arguments are quoted and escaped. The numbers are placed in the call as their
-            // string form.
-            frame.ExecuteJavaScript("base.drawBoardRender('" + EscapeJsString(filePath) + "','" + EscapeJsString(templateName) + "'," + width + "," + height + "," + rotate + "," + cable_direction + "," + cable_length + "," + lableType + ",'" + EscapeJsString(machine_name) + "');", urlPath, 0);
+            // invariant string form, with a dot for the decimal point whatever the system culture.
+            frame.ExecuteJavaScript("base.drawBoardRender('" + EscapeJsString(filePath) + "','" + EscapeJsString(templateName) + "'," + width.ToString(CultureInfo.InvariantCulture) + "," + height.ToString(CultureInfo.InvariantCulture) + "," + rotate.ToString(CultureInfo.InvariantCulture) + "," + cable_direction + "," + cable_length.ToString(CultureInfo.InvariantCulture) + "," + lableType + ",'" + EscapeJsString(machine_name) + "');", urlPath, 0);
         }
         /// <summary>
         /// 执行index.html里面的方法读取Excel数据功能
@@ -549,7 +550,8 @@ namespace PrintClient
                 MultiLanguage.LoadLanguage(form);
             }
             // A new browser replaces the static field, so later script calls go to the page in the
-            // new language folder.
+            // new language folder; the old one is disposed.
+            browser.Dispose();
             browser = new CefWebBrowser();
             // The old browser is taken off the panel before the new one is added, leaving a single
             // browser filling it.
@@ -585,7 +587,8 @@ namespace PrintClient
                 MultiLanguage.LoadLanguage(form);
             }
             // A new browser replaces the static field, so later script calls go to the page in the
-            // new language folder.
+            // new language folder; the old one is disposed.
+            browser.Dispose();
             browser = new CefWebBrowser();
             // The old browser is taken off the panel before the new one is added, leaving a single
             // browser filling it.

@@ -97,13 +97,17 @@ namespace PrintClient
                 }
                 else
                 {
-                    lblDoing.Text = string.Empty;
-                    lblDoing.Text = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, msgText); 
+                    // The label and the window belong to the UI thread, so they are changed there.
                     // This keeps the localized error visible for two seconds before the window
-                    // closes.
+                    // closes; after that this thread leaves the closed window alone.
+                    this.Invoke(new Action(() =>
+                    {
+                        lblDoing.Text = string.Empty;
+                        lblDoing.Text = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, msgText);
+                    }));
                     System.Threading.Thread.Sleep(2000);
-                    Application.DoEvents();
-                    this.Close();
+                    _run = false;
+                    this.Invoke(new Action(this.Close));
                 }
 
                 // Invoke moves the label reset onto the UI thread. IsDisposed guards the case
@@ -144,11 +148,14 @@ namespace PrintClient
                     // seconds before the window closes, and the port is released in both cases.
                     if (msgText.Length > 0)
                     {
-                        lblDoing.Text = string.Empty;
-                        lblDoing.Text = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, msgText);
+                        this.Invoke(new Action(() =>
+                        {
+                            lblDoing.Text = string.Empty;
+                            lblDoing.Text = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, msgText);
+                        }));
                         System.Threading.Thread.Sleep(2000);
-                        Application.DoEvents();
-                        this.Close();
+                        _run = false;
+                        this.Invoke(new Action(this.Close));
                     }
                     SerialPortUtil.Instance.SerialPortReceiveData = "";
                     SerialPortUtil.Instance.GlobalSerialPort.Dispose();
@@ -156,11 +163,14 @@ namespace PrintClient
                 }
                 else
                 {
-                    lblDoing.Text = string.Empty;
-                    lblDoing.Text = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, msgText);
+                    this.Invoke(new Action(() =>
+                    {
+                        lblDoing.Text = string.Empty;
+                        lblDoing.Text = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, msgText);
+                    }));
                     System.Threading.Thread.Sleep(2000);
-                    Application.DoEvents();
-                    this.Close();
+                    _run = false;
+                    this.Invoke(new Action(this.Close));
                 }
 
                 if (_run)
@@ -185,9 +195,10 @@ namespace PrintClient
         /// </summary>
         private void OnAsync(IAsyncResult ar)
         {
-            // Setting DialogResult ends ShowDialog. A cancelled job keeps the Cancel result.
+            // Setting DialogResult on the UI thread ends ShowDialog. A cancelled job keeps the
+            // Cancel result, and a window closed after an error is left as it is.
             if(_run)
-                this.DialogResult = DialogResult.OK;
+                this.BeginInvoke(new Action(() => this.DialogResult = DialogResult.OK));
         }
 
         /// <summary>
@@ -211,7 +222,8 @@ namespace PrintClient
         private void button1_Click(object sender, EventArgs e)
         {
             // This is cleared before DialogResult is set, so OnAsync and the label reset skip
-            // their work after a cancel. The print call itself keeps running.
+            // their work after a cancel, as they do after an error closes the window. The print
+            // call itself keeps running.
             _run = false;
 
             this.DialogResult = DialogResult.Cancel;

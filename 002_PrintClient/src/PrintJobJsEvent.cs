@@ -24,12 +24,12 @@ namespace PrintClient
         public static extern bool SetDefaultPrinter(string Name);
         /// <summary>
         /// Accumulates stripped payloads across batch calls until the last page arrives; cleared
-        /// only after the batch is printed.
+        /// after the batch is printed, and when a batch starts with its first page.
         /// </summary>
         public List<string> base64DataList = new List<string>();
         /// <summary>
-        /// B11-family batch pages are collected here the same way and cleared only after the commit
-        /// call.
+        /// B11-family batch pages are collected here the same way and disposed and cleared after
+        /// the commit call, or when the batch fails.
         /// </summary>
         List<Bitmap> bitmapList = new List<Bitmap>();
 
@@ -116,6 +116,9 @@ namespace PrintClient
             string outMessage = string.Empty;
             int index = base64String.IndexOf(',');
             base64String = base64String.Substring(index + 1, base64String.Length - index - 1);
+            // A first page starts a new batch, dropping the pages of one that never finished.
+            if (currentIndex == 0)
+                base64DataList.Clear();
             base64DataList.Add(base64String);
             // Only the call whose currentIndex is totalPage-1 prints; e.g. totalPage 3 prints on
             // index 2. Pages must arrive in order and settings from earlier calls are ignored.
@@ -187,9 +190,8 @@ namespace PrintClient
                 {
                     // Written as GB2312, so any reader of .jcp files must decode with the same
                     // encoding.
-                    StreamWriter sw = new StreamWriter(saveFileDialog.FileName, false, Encoding.GetEncoding("GB2312"));
-                    sw.Write(templateJson);
-                    sw.Close();
+                    using (StreamWriter sw = new StreamWriter(saveFileDialog.FileName, false, Encoding.GetEncoding("GB2312")))
+                        sw.Write(templateJson);
                     MessageBox.Show(MultiLanguage.FormatLanguageText(MultiLanguage.GetDefaultLanguage(), "模板保存成功"), MultiLanguage.FormatLanguageText(MultiLanguage.GetDefaultLanguage(), "提示"), MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
                     // Remembers the folder so the next dialog opens there.
                     QuameVex.PublicInterface.IniWriteValue(Application.StartupPath + @"\Config.ini", Path.GetDirectoryName(saveFileDialog.FileName), "Template", "LastOpenPath");
@@ -302,8 +304,8 @@ namespace PrintClient
         /// <param name="printCount"></param>
         public void CommitPrintJob(string printerName, string base64String, int printCount, string darkness = "3", string labelType = "1")
         {
-            // Names outside the listed models are ignored silently. B11-family names are passed
-            // as-is here, whereas the batch path appends " Label Printer".
+            // Names outside the listed models are ignored silently. B11-family models are printed
+            // on their " Label Printer", as on the batch path.
             switch (printerName)
             {
                 case "U3S":
@@ -316,7 +318,7 @@ namespace PrintClient
                 case "U50":
                 case "B50W":
                 case "U50W":
-                    B11SeriesPrint(printerName, base64String, printCount);
+                    B11SeriesPrint(printerName + " Label Printer", base64String, printCount);
                     break;
 
                 default:
@@ -402,6 +404,7 @@ namespace PrintClient
                 {
                     result = TalleFen.TalleFen.JCDrawBitmap(bitmap, width, height, 0);
                 }
+                bitmap.Dispose();
             }
             catch (Exception ex)
             {
@@ -449,13 +452,17 @@ namespace PrintClient
                 if (totalPage == currentIndex + 1)
                 {
                     result = TalleFen.TalleFen.JCCommitJobDrawBitmap(bitmapList, width, height, 0);
+                    bitmapList.ForEach(page => page.Dispose());
                     bitmapList.Clear();
                 }
 
             }
             catch (Exception ex)
             {
+                // The failed batch's pages are dropped, so the next batch prints only its own.
                 TalleFen.TalleFen.Api.AbortJob();
+                bitmapList.ForEach(page => page.Dispose());
+                bitmapList.Clear();
                 QuameVex.LogInfoManager.Log(string.Format("[{0}]:{1}", MethodInfo.GetCurrentMethod().Name, ex.Message));
             }
 

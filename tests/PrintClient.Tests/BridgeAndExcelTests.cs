@@ -64,6 +64,8 @@ namespace PrintClient.Tests
         public void PrintsALabelOnEachPrinterFamily()
         {
             Assert.Equal("B3S,1", Page("QueryPrinterInfo").Result);
+            Assert.Equal(3, Common.HarewareComHelper.GetComNum());
+            Assert.Equal("USB-SERIAL CH340 (COM3)", Common.HarewareComHelper.GetComName("CH340"));
             Assert.Equal("", Page("CommitPrintJob", "B3S", Label(), 2, "4", "2").Result);
             Assert.Equal(new[] { "page-0001.png 240x160 darkness=4 labelType=2", "page-0002.png 240x160 darkness=4 labelType=2" },
                 File.ReadAllLines("devices/printed/B3S/print.log"));
@@ -73,8 +75,31 @@ namespace PrintClient.Tests
             Assert.Single(jobs);
             Assert.Contains("bitmap x=0 y=0 width=3000 height=2000 threshold=192 pixels=240x160 png=1", File.ReadAllText(jobs[0]));
 
+            TestDevices.Use("B50 Label Printer,USB002,online", "B11 Label Printer,USB001,online");
+            Page("CommitPrintJob", "B11", Label(), 1, "3", "1").Wait();
+            Assert.Single(TestDevices.Printed(TestDevices.LabelPrinter));
+            Assert.Empty(TestDevices.Printed("B50 Label Printer"));
+
             TestDevices.Use("B11 Label Printer,USB001,offline", "B3S,COM3,offline");
             Assert.Equal("null", Page("QueryPrinterInfo").Result);
+        }
+
+        [Fact]
+        public void TheWaitDialogShowsAFailureFromItsUiThread()
+        {
+            TestDevices.Use("B3S,COM3,offline");
+            Control.CheckForIllegalCrossThreadCalls = true;
+            try
+            {
+                Task<string> print = Page("CommitPrintJob", "B3S", Label(), 1, "3", "1");
+                FrmWait wait = Ui.WaitForForm<FrmWait>();
+                Ui.WaitUntil(() => Ui.Run(() => Ui.Field<Label>(wait, "lblDoing").Text) == "未检测到打印机，请检查打印机连接");
+                Assert.True(print.Wait(10000));
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = false;
+            }
         }
 
         [Fact]
@@ -89,6 +114,13 @@ namespace PrintClient.Tests
             Assert.Empty(TestDevices.Printed(TestDevices.LabelPrinter));
             Page("CommitBatchPrintJob", "B11", Label(), 2, 1, 1, "3", "1").Wait();
             Assert.Equal(2, TestDevices.Printed(TestDevices.LabelPrinter).Length);
+
+            // A batch whose page cannot be read prints nothing, and the next batch only its own pages.
+            Page("CommitBatchPrintJob", "B11", Label(), 2, 0, 1, "3", "1").Wait();
+            Page("CommitBatchPrintJob", "B11", "data:image/png;base64,not-a-picture", 2, 1, 1, "3", "1").Wait();
+            Page("CommitBatchPrintJob", "B11", Label(), 2, 0, 1, "3", "1").Wait();
+            Page("CommitBatchPrintJob", "B11", Label(), 2, 1, 1, "3", "1").Wait();
+            Assert.Equal(4, TestDevices.Printed(TestDevices.LabelPrinter).Length);
         }
 
         [Fact]
@@ -189,9 +221,15 @@ namespace PrintClient.Tests
             import.BeginInvoke((Action)(() => Ui.Field<Button>(import, "BtnSelectFile").PerformClick()));
             Ui.ChooseFile(xls);
             Ui.WaitUntil(() => Ui.Run(() => fields.Controls.Count) == 4);
+            string bad = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bad.xlsx");
+            File.WriteAllText(bad, "not a workbook");
+            import.BeginInvoke((Action)(() => Ui.Field<Button>(import, "BtnSelectFile").PerformClick()));
+            Ui.ChooseFile(bad);
+            Assert.Equal(xls, Ui.Run(() => Ui.Field<Label>(import, "LblFileName").Text));
+            Ui.Run(() => ((CheckBox)fields.Controls["chk0"]).Checked = false);
             Ui.Run(() => ((ComboBox)fields.Controls["comboBox1"]).SelectedIndex = 2);
             import.BeginInvoke((Action)(() => Ui.Field<Button>(import, "BntOk").PerformClick()));
-            Ui.WaitUntil(() => Ui.Output.Contains("[script] base.initExcel('{\"dataList\":{\"1\":[\"绿茶\",\"12\"] },\"columnTypeList\":[\"文本\",\"CodeBar\"]}');"));
+            Ui.WaitUntil(() => Ui.Output.Contains("[script] base.initExcel('{\"dataList\":{\"1\":[\"12\"] },\"columnTypeList\":[\"CodeBar\"]}');"));
         }
 
         [Fact]

@@ -18,6 +18,11 @@ namespace PrintClient.Tests
             {
             }
 
+            public string Measure(double width)
+            {
+                return width + " mm";
+            }
+
             public string Extra()
             {
                 return "extra";
@@ -39,6 +44,7 @@ namespace PrintClient.Tests
             CefRuntime.RegisterExtension("Labels", code, new CefJsV8Handler(new Labels()));
             Assert.Equal("tea x2 40/30.5", CefRuntime.Invoke("Labels", "Describe", "tea", 2, new object[] { 40, 30.5 }));
             Assert.Equal("", CefRuntime.Invoke("Labels", "Forget", "tea"));
+            Assert.Equal(40.5 + " mm", CefRuntime.Invoke("Labels", "Measure", 40.5));
             Assert.Throws<InvalidOperationException>(() => CefRuntime.Invoke("Labels", "Print"));
 
             // A function the script declares but the handler's object lacks gives an empty result.

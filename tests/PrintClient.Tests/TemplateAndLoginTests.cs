@@ -1,8 +1,10 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using QuameVex;
 using Xunit;
@@ -66,6 +68,31 @@ namespace PrintClient.Tests
             Ui.WaitUntil(() => list.IsDisposed || !Ui.Run(() => list.Visible));
         }
 
+        [Fact]
+        public void DrawsAFractionalSizeWithADotInACommaCulture()
+        {
+            var comma = new CultureInfo("de-DE");
+            CultureInfo uiCulture = Ui.Run(() => Thread.CurrentThread.CurrentCulture);
+            CultureInfo.DefaultThreadCurrentCulture = comma;
+            Ui.Run(() => Thread.CurrentThread.CurrentCulture = comma);
+            try
+            {
+                Ui.Click("TemplatelistToolStripMenuItem");
+                FrmIndustryList list = Ui.WaitForForm<FrmIndustryList>();
+                TreeView tree = Ui.Field<TreeView>(list, "IndustryListTreeView");
+                ClickNode(tree, () => tree.Nodes[1].Nodes[1]);
+                ListView view = Ui.Field<ListView>(list, "listViewIndustry");
+                Ui.WaitUntil(() => Items(view).Length == 1);
+                DoubleClick(view, 0);
+                Ui.WaitUntil(() => Ui.Output.Contains("','配线架标签','70.5','10','0','1','0','4','B50');"));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+                Ui.Run(() => Thread.CurrentThread.CurrentCulture = uiCulture);
+            }
+        }
+
         static void TxtSearch(FrmIndustryList list, string text)
         {
             Ui.Run(() => Ui.Field<TextBox>(list, "TxtSearch").Text = text);
@@ -107,7 +134,7 @@ namespace PrintClient.Tests
             Ui.Click("打开OToolStripMenuItem");
             Ui.ChooseFile(file);
             Ui.WaitUntil(() => Ui.Output.Contains("[script] base.initLocalTemplate('box','{\"name\":\"盒子\",\"note\":\"it\\'s\"}');"));
-            Assert.Equal(folder, PublicInterface.InitConfigValue(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config.ini"), "Template", "LastOpenPath"));
+            Ui.WaitUntil(() => PublicInterface.InitConfigValue(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config.ini"), "Template", "LastOpenPath") == folder);
 
             string before = Ui.Output;
             Ui.Click("打开OToolStripMenuItem");
@@ -166,9 +193,11 @@ namespace PrintClient.Tests
 
             Ui.Click("注销ToolStripMenuItem");
             Ui.WaitUntil(() => !File.Exists(GlobalDef.LoginTokenSavePath));
+            File.WriteAllText(GlobalDef.LoginTokenSavePath, "13900000000" + Environment.NewLine + "stale-token");
             string phone = "137" + new Random().Next(10000000, 99999999);
             LogInWithACode(OpenLogin(), phone);
             Ui.WaitUntil(() => Ui.Run(() => Ui.Form.Text).EndsWith("[" + phone + "]"));
+            Assert.Equal(phone, File.ReadAllLines(GlobalDef.LoginTokenSavePath)[0]);
         }
     }
 }

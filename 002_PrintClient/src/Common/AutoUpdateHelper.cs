@@ -110,10 +110,9 @@ namespace PrintClient.Common
                 }
                 else
                 {
-                    // Versions are compared as ordinal-culture strings, not numbers, so "1.10"
-                    // sorts below "1.9" and only a strictly greater server string triggers a
-                    // download.
-                    if (index > -1 && fversion.CompareTo(al[index + 1].ToString()) > 0)  //查找的文件存在，而且版本不同则需要一次下载
+                    // Versions are compared part by part as numbers, so "1.10" is above "1.9",
+                    // and only a strictly greater server version triggers a download.
+                    if (index > -1 && new Version(fversion).CompareTo(new Version(al[index + 1].ToString())) > 0)  //查找的文件存在，而且版本不同则需要一次下载
                     {
                         fileinfos[0] = fname;
                         fileinfos[1] = fversion;
@@ -140,6 +139,8 @@ namespace PrintClient.Common
 
             //下载最新的 UpdateList.Xml 文件
             string localPath = downpath + "/UpdateList.xml";
+            // A list left by an earlier check is removed, so a failed download leaves no list.
+            File.Delete(localPath);
 
             try
             {
@@ -147,15 +148,16 @@ namespace PrintClient.Common
                 // reports no Content-Length (-1) or zero skips the download entirely.
                 GC.Collect();
                 WebRequest webreq = System.Net.WebRequest.Create(updateUrl);
-                // The probe response is not closed before the second download request is made.
+                // The probe response is closed before the second download request is made.
                 WebResponse webres = webreq.GetResponse();
-                if (webres.ContentLength > 0)
+                long contentLength = webres.ContentLength;
+                webres.Close();
+                if (contentLength > 0)
                 {
                     try
                     {
-                        WebClient webclient = new WebClient();
-                        webclient.DownloadFile(updateUrl, localPath);
-                        webclient.Dispose();
+                        using (WebClient webclient = new WebClient())
+                            webclient.DownloadFile(updateUrl, localPath);
                     }
                     catch (Exception ex)
                     {

@@ -89,8 +89,8 @@ namespace PrintClient.Common
         /// <returns></returns>
         public static int GetComNum()
         {
-            // -1 is returned when no matching device is found; note the WMI filter below only ever
-            // returns printer-named entries for make "other".
+            // -1 is returned when no matching device is found; for make "other" the WMI filter
+            // below returns the CH340 entries besides the online printers.
             int comNum = -1;
             string[] whInfo = GetHarewareInfo(HardwareEnum.Win32_PnPEntity, "Name", "other");
             foreach (string str in whInfo)
@@ -137,8 +137,8 @@ namespace PrintClient.Common
         {
             string port = string.Empty;
             string[] whInfo = GetHarewareInfo(HardwareEnum.Win32_PnPEntity, "Name", "jc");
-            // A null result means the WMI query failed; an empty array yields an empty string
-            // through Join.
+            // A failed WMI query gives an empty array, which yields an empty string through
+            // Join.
             if (whInfo == null)
             {
                 return "";
@@ -206,6 +206,12 @@ namespace PrintClient.Common
                                     break;
                                 }
                             }
+                            if (strValue.Contains("CH340") && make == "other")
+                            {
+                                // The serial adapters are kept by their own names, for the port
+                                // lookups.
+                                strs.Add(strValue);
+                            }
                             if (strValue.Contains("CH340") && make == "jc")
                             {
                                 // For make "jc" a fixed model name is returned in place of the
@@ -222,9 +228,9 @@ namespace PrintClient.Common
             catch (Exception exp)
             {
                 Console.WriteLine(exp.ToString());
-                // null signals a query failure and is distinct from an empty array; several
-                // callers iterate the result without a null check.
-                return null;
+                // A query failure gives an empty array, so the callers that iterate the result
+                // find no device.
+                return new string[0];
             }
             finally
             {
@@ -339,6 +345,7 @@ namespace PrintClient.Common
                     }
                 }
             }
+            searcher.Dispose();
             return offline;
 
         }

@@ -56,19 +56,16 @@ namespace PrintClient.Common
                 ms.Write(imageBytes, 0, imageBytes.Length);
                 Image image = Image.FromStream(ms, true);//Image.FromStream()根据指定数据流来创建Image
 
-                // GDI+ needs the source stream for the image's lifetime, yet the finally block
-                // closes it before the caller uses the image.
+                // GDI+ needs the source stream for the image's lifetime, so it is left open for
+                // the caller's image and closed only on failure.
                 return image;
             }
             catch (Exception e)
             {
                 LogInfoManager.Log(string.Format("[{0}]:{1}", System.Reflection.MethodBase.GetCurrentMethod().Name, e.Message));
+                ms.Close();
                 // null is returned for invalid Base64 or unreadable image data, after logging.
                 return null;
-            }
-            finally
-            {
-                ms.Close();
             }
         }
 
@@ -84,9 +81,8 @@ namespace PrintClient.Common
             {
                 // Any readable image format is re-encoded as PNG, so the result is always PNG
                 // Base64 whatever the file type.
-                Bitmap b = new Bitmap(fileLocation);
-
-                b.Save(ms, ImageFormat.Png);
+                using (Bitmap b = new Bitmap(fileLocation))
+                    b.Save(ms, ImageFormat.Png);
 
                 Byte[] imageBytes = new byte[ms.Length];
                 ms.Position = 0;

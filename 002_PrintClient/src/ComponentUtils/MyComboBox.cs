@@ -36,9 +36,9 @@ namespace PrintClient.ComponentUtils
             if (SelectedIndex >= 0)
             {
                 string tag = Items[SelectedIndex].ToString();
-                // An item whose text has "*" after its first character is treated as disabled. A
-                // "*" at position 0 is not caught here, although DrawItem still greys it.
-                if (tag.IndexOf("*") > 0)
+                // An item whose text has a "*" anywhere is treated as disabled, as DrawItem greys
+                // it.
+                if (tag.IndexOf("*") >= 0)
                 {
                     bool flag = false;
                     if (SelectedIndex < Items.Count - 1)
@@ -102,9 +102,11 @@ namespace PrintClient.ComponentUtils
             if (content.IndexOf("*") >= 0)
             {
                 //创建粗体的字体样式
-                Font myFont = new Font((sender as MyComboBox).Font, FontStyle.Bold);
-                //绘制文本
-                e.Graphics.DrawString(content, myFont, Brushes.Gray, rect.X, rect.Y);
+                using (Font myFont = new Font((sender as MyComboBox).Font, FontStyle.Bold))
+                {
+                    //绘制文本
+                    e.Graphics.DrawString(content, myFont, Brushes.Gray, rect.X, rect.Y);
+                }
             }
             else
             {

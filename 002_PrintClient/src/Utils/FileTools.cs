@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Data;
+using System.Globalization;
 using System.Windows.Forms;
 using QuameVex;
 
@@ -118,13 +119,14 @@ namespace PrintClient.Utils
                 return;
             }
             // Appends to the Chinese data file only. A missing file returns quietly after the
-            // message box, so no new file is created here.
-            FileStream fs = new FileStream(filePath, FileMode.Append);
-            StreamWriter m_streamWriter = new StreamWriter(fs, Encoding.UTF8);
-            m_streamWriter.WriteLine(text);
-            m_streamWriter.Flush();
-            m_streamWriter.Close();
-            fs.Close();
+            // message box, so no new file is created here. The file is closed even when writing
+            // fails.
+            using (FileStream fs = new FileStream(filePath, FileMode.Append))
+            using (StreamWriter m_streamWriter = new StreamWriter(fs, Encoding.UTF8))
+            {
+                m_streamWriter.WriteLine(text);
+                m_streamWriter.Flush();
+            }
         }
 
         /// <summary>
@@ -163,15 +165,14 @@ namespace PrintClient.Utils
             DataTable dt = new DataTable();
             for (int i = 0; i < str.Length; i ++)
             {
-                // The split parameter is not used; the separator is always a comma.
-                string[] arr = str[i].Split(',');
+                string[] arr = str[i].Split(new[] { split }, StringSplitOptions.None);
                 for (int j = 0; j < arr.Length; j ++)
                 {
-                    if (i == 0)
+                    if (j >= dt.Columns.Count)
                     {
-                        // Columns are taken from the first line only. For example, with "a,b"
-                        // first and "c,d,e" second, the second line has no column2 and the third
-                        // value fails.
+                        // A line with more fields than the ones before it adds the missing
+                        // columns. For example, with "a,b" first and "c,d,e" second, column2 is
+                        // added for the second line and is empty in the first.
                         dt.Columns.Add("column" + j, Type.GetType("System.String"));
                     }
                     if (j == 0)
@@ -200,7 +201,8 @@ namespace PrintClient.Utils
                 return null;
             }
 
-            DataTable dt = new DataTable();
+            // The numbers in the file are written with a dot whatever the system culture.
+            DataTable dt = new DataTable() { Locale = CultureInfo.InvariantCulture };
             // Values are placed by position: field 0 goes to templateId, field 11 to is_private.
             // The file's column order must match this list, and a line with more than 12 fields
             // throws.
@@ -223,7 +225,7 @@ namespace PrintClient.Utils
                 // indexes equal to line indexes.
                 if (str[i].Length > 0)
                 {
-                    string[] arr = str[i].Split(',');
+                    string[] arr = str[i].Split(new[] { split }, StringSplitOptions.None);
                     for (int j = 0; j < arr.Length; j++)
                     {
                         // Each string is converted to the column type on assignment, so a
