@@ -91,10 +91,14 @@ namespace PrintClient.Tests
             Control.CheckForIllegalCrossThreadCalls = true;
             try
             {
-                Task<string> print = Page("CommitPrintJob", "B3S", Label(), 1, "3", "1");
-                FrmWait wait = Ui.WaitForForm<FrmWait>();
-                Ui.WaitUntil(() => Ui.Run(() => Ui.Field<Label>(wait, "lblDoing").Text) == "未检测到打印机，请检查打印机连接");
-                Assert.True(print.Wait(10000));
+                foreach (Func<Task<string>> print in new Func<Task<string>>[] {
+                    () => Page("CommitPrintJob", "B3S", Label(), 1, "3", "1"), () => Page("CommitBatchPrintJob", "B3S", Label(), 1, 0, 1, "3", "1") })
+                {
+                    Task<string> printing = print();
+                    FrmWait wait = Ui.WaitForForm<FrmWait>();
+                    Ui.WaitUntil(() => Ui.Run(() => Ui.Field<Label>(wait, "lblDoing").Text) == "未检测到打印机，请检查打印机连接");
+                    Assert.True(printing.Wait(10000));
+                }
             }
             finally
             {
