@@ -174,7 +174,7 @@ namespace TalleFen
                     // second call with the same onlyOnline flag. If the printer list changes
                     // between the two calls, the second call sees a different state.
                     StringBuilder printers = new StringBuilder(printersLen);
-                    printersLen = LPAGetAllPrinters(printers, onlyOnline);
+                    LPAGetAllPrinters(printers, onlyOnline);
                     return printers.ToString();
                 }
             }

@@ -71,14 +71,14 @@ namespace TalleFen
                 }
                 else if (obj is Newtonsoft.Json.Linq.JArray)
                 {
-                    foreach (var TempValue in obj as Newtonsoft.Json.Linq.JArray)
+                    foreach (var item in obj as Newtonsoft.Json.Linq.JArray)
                     {
                         // The cast throws if an array element is not an object; the catch below
                         // turns that into false.
-                        Newtonsoft.Json.Linq.JObject newStr = (Newtonsoft.Json.Linq.JObject)TempValue;
+                        Newtonsoft.Json.Linq.JObject label = (Newtonsoft.Json.Linq.JObject)item;
                         // Stops at the first label that fails. Labels already printed are not
                         // undone.
-                        if (PrintLable(newStr) == false)
+                        if (PrintLable(label) == false)
                             return false;
                     }
                     return true;
@@ -149,9 +149,9 @@ namespace TalleFen
 
             // Makes the first online printer the Windows default; the return value of
             // SetDefaultPrinter is not checked.
-            var alllist = GetAllPrinters(true);
-            if (alllist.Count > 0)
-                SetDefaultPrinter(alllist[0]);
+            var onlinePrinters = GetAllPrinters(true);
+            if (onlinePrinters.Count > 0)
+                SetDefaultPrinter(onlinePrinters[0]);
             else
             {
                 return false;
@@ -170,9 +170,9 @@ namespace TalleFen
             {
                 return false;
             }
-            var alllist = GetAllPrinters(true);
-            if (alllist.Count > 0)
-                SetDefaultPrinter(alllist[0]);
+            var onlinePrinters = GetAllPrinters(true);
+            if (onlinePrinters.Count > 0)
+                SetDefaultPrinter(onlinePrinters[0]);
             else
             {
                 return false;
@@ -195,9 +195,9 @@ namespace TalleFen
             {
                 return false;
             }
-            var alllist = GetAllPrinters(true);
-            if (alllist.Count > 0)
-                SetDefaultPrinter(alllist[0]);
+            var onlinePrinters = GetAllPrinters(true);
+            if (onlinePrinters.Count > 0)
+                SetDefaultPrinter(onlinePrinters[0]);
             else
             {
                 return false;
@@ -224,10 +224,10 @@ namespace TalleFen
             {
                 return false;
             }
-            var alllist = GetAllPrinters(true);
-            if (alllist.Count > 0)
+            var onlinePrinters = GetAllPrinters(true);
+            if (onlinePrinters.Count > 0)
             {
-                SetDefaultPrinter(alllist[0]);
+                SetDefaultPrinter(onlinePrinters[0]);
             }
             if (Api.StartJob(width, height, orientation, "LabelPrintAPI") == false)
             {
