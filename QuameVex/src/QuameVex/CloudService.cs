@@ -258,7 +258,7 @@ namespace QuameVex
             int identType = json.IndexOf(identifier);
             if (identType == -1)
             {
-                rootObj = (Result)DataFormatManager.Create(FormatType.JsonType).DeserializeObject<Result>(json);
+                rootObj = DataFormatManager.Create(FormatType.JsonType).DeserializeObject<Result>(json);
                 rootObj.ResultData = json;
                 return rootObj;
             }
@@ -269,7 +269,7 @@ namespace QuameVex
 
                 string headStr = json.Substring(0, json.IndexOf(identifier) - 1);
                 headStr += "}";
-                rootObj = (Result)DataFormatManager.Create(FormatType.JsonType).DeserializeObject<Result>(headStr);
+                rootObj = DataFormatManager.Create(FormatType.JsonType).DeserializeObject<Result>(headStr);
                 rootObj.ResultData = dataStr;
                 return rootObj;
             }

@@ -41,7 +41,7 @@ namespace QuameVex
                 string Url = string.Format("{0}/all_cat?lang={1}", CloudService.Instance.PrintURL, lang);
                 // POST with an empty body and a 35-second timeout. The language goes in the query
                 // string.
-                Result Ret = CloudService.Instance.Request_WebRequest(Url, 35000, (Encoding)null,
+                Result Ret = CloudService.Instance.Request_WebRequest(Url, 35000, null,
                     "POST", string.Empty);
                 result.Success = Ret.Success;
                 result.Message = Ret.Message;

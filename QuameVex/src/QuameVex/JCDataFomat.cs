@@ -67,9 +67,7 @@ namespace QuameVex
         /// <returns></returns>
         public static DateTime ParseDateTimeFromDoulbe(double dateTimeDou)
         {
-            DateTime result = DateTime.Today;
-            result = new DateTime(1970, 1, 1, 8, 0, 0).AddMilliseconds(dateTimeDou);
-            return result;
+            return new DateTime(1970, 1, 1, 8, 0, 0).AddMilliseconds(dateTimeDou);
         }
 
         /// <summary>
@@ -215,10 +213,6 @@ namespace QuameVex
         public static string GetJsonFormatResult(DataTable resultDT)
         {
             string response = string.Empty;
-            int maxLength = ((resultDT.Columns.Count) * resultDT.Rows.Count * 100);
-            char[] chars = new char[maxLength];
-
-            int arrayIndex = 0;
             //设置第一行的起始符号
             string keyValue = "{";
             for (int dataIndex = 0; dataIndex < resultDT.Columns.Count; dataIndex++)
@@ -228,7 +222,6 @@ namespace QuameVex
                 {
                     string headValue = resultDT.Rows[recordIndex][dataIndex] as string;
                     keyValue = keyValue + "\"" + headType + "\":\"" + headValue + "\",";
-                    arrayIndex += keyValue.Length;
                 }
             }
             response = keyValue.TrimEnd(',') + "}";
@@ -266,7 +259,7 @@ namespace QuameVex
                     startTime = new DateTime(queryTime.Year, 10, 1);
                         break;
             }
-            return startTime;;
+            return startTime;
         }
 
         /// <summary>
@@ -628,7 +621,7 @@ namespace QuameVex
                 return string.Empty;
             else
             {
-                int length = 0; ;
+                int length = 0;
                 if (sArray[1][0] == '[')
                     length = sArray[1].IndexOf(']') + 1;
                 else if (sArray[1][0] == '{')

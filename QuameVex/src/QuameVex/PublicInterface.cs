@@ -71,7 +71,7 @@ namespace QuameVex
 
             // A missing key, section or file yields "localhost". The buffer holds 500 characters
             // including the terminator, so longer values come back cut to 499.
-            int i = GetPrivateProfileString(section, key, "localhost", temp, 500, filePath);
+            GetPrivateProfileString(section, key, "localhost", temp, 500, filePath);
 
             return temp.ToString();
         }
@@ -90,7 +90,7 @@ namespace QuameVex
 
             // Unlike IniReadValue, a missing entry gives an empty string, so a missing entry and a
             // blank value look the same.
-            int i = GetPrivateProfileString(section, key, "", temp, 500, filePath);
+            GetPrivateProfileString(section, key, "", temp, 500, filePath);
 
             return temp.ToString();
         }

@@ -812,8 +812,7 @@ namespace QuameVex
                 webRequest.KeepAlive = true;
                 webRequest.ContentType = "image/*";
                 HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse();
-                Stream stream = null;
-                stream = webResponse.GetResponseStream();
+                Stream stream = webResponse.GetResponseStream();
                 // Image.FromStream reads from the open network stream, so the stream has to stay
                 // open until the image has been saved.
                 System.Drawing.Image image = System.Drawing.Image.FromStream(stream);
