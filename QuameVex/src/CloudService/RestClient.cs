@@ -88,8 +88,8 @@ namespace CloudService
         static string GetAuthorization(string username, string password)
         {
             string authString = string.Format("{0}:{1}", username, password);
-            var authMyCache = "Basic " + Convert.ToBase64String(new ASCIIEncoding().GetBytes(authString));
-            return authMyCache;
+            var authorization = "Basic " + Convert.ToBase64String(new ASCIIEncoding().GetBytes(authString));
+            return authorization;
         }
 
         private static bool CheckValidationResult(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors errors)

@@ -101,8 +101,8 @@ namespace QuameVex
         static string GetAuthorization(string username, string password)
         {
             string authString = string.Format("{0}:{1}", username, password);
-            var authMyCache = "Basic " + Convert.ToBase64String(new ASCIIEncoding().GetBytes(authString));
-            return authMyCache;
+            var authorization = "Basic " + Convert.ToBase64String(new ASCIIEncoding().GetBytes(authString));
+            return authorization;
         }
 
         private CloudService()

@@ -560,14 +560,14 @@ namespace QuameVex
         {
             if (dt != null && dt.Rows.Count >= 1)
             {
-                int kk = 0;
+                int rowNumber = 0;
                 StringBuilder result = new StringBuilder();
 
                 //for循环开始
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    kk = kk + 1;
-                    result.Append("\"" + kk.ToString() + "\"");
+                    rowNumber = rowNumber + 1;
+                    result.Append("\"" + rowNumber.ToString() + "\"");
                     result.Append(":");
                     result.Append("[");
                     

@@ -106,10 +106,10 @@ namespace QuameVex
         {
             // Per Win32, a null value removes the key and a null key removes the whole section. A
             // zero return means the write failed.
-            long OpStation = WritePrivateProfileString(section, key, value, filePath);
+            long result = WritePrivateProfileString(section, key, value, filePath);
 
             // The status is returned as text, so "0" signals failure.
-            return OpStation.ToString();
+            return result.ToString();
         }
         /// <summary>
         /// 判断文件是否存在

@@ -569,9 +569,9 @@ namespace QuameVex
 
             List<string> rt = new List<string>();
 
-            DirectoryInfo direction = new DirectoryInfo(localPath);
+            DirectoryInfo directory = new DirectoryInfo(localPath);
             rt.Clear();
-            foreach (FileInfo file in direction.GetFiles())
+            foreach (FileInfo file in directory.GetFiles())
             {
                 // The template id is the part before the first underscore. The extension is
                 // removed as well for names with no underscore, so "12_1600000000.png" and
@@ -596,9 +596,9 @@ namespace QuameVex
 
             List<string> rt = new List<string>();
 
-            DirectoryInfo direction = new DirectoryInfo(localPath);
+            DirectoryInfo directory = new DirectoryInfo(localPath);
             rt.Clear();
-            foreach (FileInfo file in direction.GetFiles())
+            foreach (FileInfo file in directory.GetFiles())
             {
                 string extendFile = Path.GetExtension(file.FullName);
                 // This removes the extension text wherever it appears in the full path, including
@@ -849,8 +849,8 @@ namespace QuameVex
         private System.Collections.ArrayList GetFileName(string path, string fileName, ref System.Collections.ArrayList btfDataList)
         {
             System.Collections.ArrayList list = new System.Collections.ArrayList();
-            DirectoryInfo direction = new DirectoryInfo(path);
-            foreach (FileInfo file in direction.GetFiles())
+            DirectoryInfo directory = new DirectoryInfo(path);
+            foreach (FileInfo file in directory.GetFiles())
             {
                 // This is a substring match, so fileName "1" also matches "12_...". The exact-name
                 // file is listed but left out of btfDataList.
