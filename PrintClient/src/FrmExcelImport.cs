@@ -35,7 +35,7 @@ namespace PrintClient
                 // The filter passes through translation, so every translated text must keep the
                 // "label|*.xls;*.xlsx" shape that OpenFileDialog requires.
                 Excelfileinfo.Filter = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, "Excel文件|*.xls;*.xlsx");
-                Excelfileinfo.Title = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, "打开"); ;
+                Excelfileinfo.Title = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, "打开");
                 Excelfileinfo.CheckFileExists = true;
                 Excelfileinfo.CheckPathExists = true;
                 Excelfileinfo.InitialDirectory = "C://";
@@ -83,7 +83,7 @@ namespace PrintClient
                     CheckBox check = new CheckBox
                     {
                         Name = string.Format("chk{0}", i.ToString()),
-                        Text = ExcelRow[i].ToString(),
+                        Text = ExcelRow[i],
                         Location = new System.Drawing.Point(left, top),
                         Size = new System.Drawing.Size(111, 21),
                         Checked = true,
@@ -240,8 +240,7 @@ namespace PrintClient
         {
             // GlobalLanguage is only set here, and the other handlers use it for translation.
             MultiLanguage.LoadLanguage(this);
-            string currentDefaultLanguage = MultiLanguage.GetDefaultLanguage();
-            GlobalLanguage = currentDefaultLanguage;
+            GlobalLanguage = MultiLanguage.GetDefaultLanguage();
         }
 
         

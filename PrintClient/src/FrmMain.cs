@@ -311,9 +311,8 @@ namespace PrintClient
         /// <param name="e"></param>
         private void 退出XToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string milepostName = this.Name;
-            if (MessageBox.Show(MultiLanguage.FormatLanguageText(milepostName, MultiLanguage.GetDefaultLanguage(), "是否确认退出精臣云打印？"),
-                MultiLanguage.FormatLanguageText(milepostName, MultiLanguage.GetDefaultLanguage(), "退出"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
+            if (MessageBox.Show(MultiLanguage.FormatLanguageText(this.Name, MultiLanguage.GetDefaultLanguage(), "是否确认退出精臣云打印？"),
+                MultiLanguage.FormatLanguageText(this.Name, MultiLanguage.GetDefaultLanguage(), "退出"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
             {
                 this.Close();
                 this.Dispose();

@@ -63,8 +63,7 @@ namespace PrintClient
             this.printCount = _printCount;
 
             // The language is read once here and passed to every print and message call.
-            string _lan = MultiLanguage.GetDefaultLanguage();
-            GlobalLanguage = _lan;
+            GlobalLanguage = MultiLanguage.GetDefaultLanguage();
         }
 
         public FrmWait(List<string> _printDataList, int _printSum)
@@ -75,8 +74,7 @@ namespace PrintClient
             this.printBase64DataList = _printDataList;
             this.printSum = _printSum;
 
-            string _lan = MultiLanguage.GetDefaultLanguage();
-            GlobalLanguage = _lan;
+            GlobalLanguage = MultiLanguage.GetDefaultLanguage();
         }
 
         public bool DoPrint()

@@ -76,7 +76,6 @@ namespace PrintClient
         /// <param name="labelType"></param>
         public void B3SPrint(string base64String, int printCount, string darkness = "3", string labelType = "1")
         {
-            string outMessage = string.Empty;
             // Strips a data-URL prefix up to the first comma; with no comma IndexOf is -1 and the
             // whole string is kept.
             int index = base64String.IndexOf(',');
@@ -90,7 +89,7 @@ namespace PrintClient
            
             // Darkness is set before label type; the pause between them spaces the two driver
             // calls.
-            string result = SetPrinterDarkness(darkness);
+            SetPrinterDarkness(darkness);
 
             Thread.Sleep(100);
             SetPrintLabelType(labelType);
@@ -113,7 +112,6 @@ namespace PrintClient
         /// <param name="labelType"></param>
         public void B3SBatchPrint(string base64String, int totalPage, int currentIndex, int printSum, string darkness = "3", string labelType = "1")
         {
-            string outMessage = string.Empty;
             int index = base64String.IndexOf(',');
             base64String = base64String.Substring(index + 1, base64String.Length - index - 1);
             // A first page starts a new batch, dropping the pages of one that never finished.
@@ -124,7 +122,7 @@ namespace PrintClient
             // index 2. Pages must arrive in order and settings from earlier calls are ignored.
             if (totalPage == currentIndex + 1)
             {
-                string result = SetPrinterDarkness(darkness);
+                SetPrinterDarkness(darkness);
 
                 Thread.Sleep(100);
                 SetPrintLabelType(labelType);
@@ -279,7 +277,7 @@ namespace PrintClient
             string outMessage = string.Empty;
             // Convert.ToInt16 throws on non-numeric or out-of-range text; the driver's bool result
             // is dropped and only its message is returned.
-            bool result = JCPrintDriver.JCLablePrintAPI.Instance.SetPrintDarkness(Convert.ToInt16(darknessNum), ref outMessage);
+            JCPrintDriver.JCLablePrintAPI.Instance.SetPrintDarkness(Convert.ToInt16(darknessNum), ref outMessage);
             return outMessage;
 
         }
@@ -292,7 +290,7 @@ namespace PrintClient
         public string SetPrintLabelType(string labeltype = "1")
         {
             string outMessage = string.Empty;
-            bool result = JCPrintDriver.JCLablePrintAPI.Instance.SetPrintLabelType(Convert.ToInt16(labeltype), ref outMessage);
+            JCPrintDriver.JCLablePrintAPI.Instance.SetPrintLabelType(Convert.ToInt16(labeltype), ref outMessage);
             return outMessage;
 
         }
@@ -386,8 +384,6 @@ namespace PrintClient
         {
             try
             {
-                bool result = false;
-
                 // Drawing goes to the default printer, so the named printer is made the system
                 // default first; this changes the setting for the whole user.
                 SetDefaultPrinter(printerName);
@@ -402,7 +398,7 @@ namespace PrintClient
                 double height = bitmap.Height / 8;
                 for (var i = 0; i < printNumber; i++)
                 {
-                    result = TalleFen.TalleFen.JCDrawBitmap(bitmap, width, height, 0);
+                    TalleFen.TalleFen.JCDrawBitmap(bitmap, width, height, 0);
                 }
                 bitmap.Dispose();
             }
@@ -429,8 +425,6 @@ namespace PrintClient
         {
             try
             {
-                bool result = false;
-
                 int index = base64String.IndexOf(',');
                 base64String = base64String.Substring(index + 1, base64String.Length - index - 1);
                 Bitmap bitmap = (Bitmap)PrintClient.Common.ImageDataHelper.Instance.Base64ToImage(base64String);
@@ -451,7 +445,7 @@ namespace PrintClient
                 // The page size used for the whole batch is taken from the last page only.
                 if (totalPage == currentIndex + 1)
                 {
-                    result = TalleFen.TalleFen.JCCommitJobDrawBitmap(bitmapList, width, height, 0);
+                    TalleFen.TalleFen.JCCommitJobDrawBitmap(bitmapList, width, height, 0);
                     bitmapList.ForEach(page => page.Dispose());
                     bitmapList.Clear();
                 }

@@ -256,7 +256,7 @@ namespace PrintClient.Utils
             }
             catch (Exception e)
             {
-                MessageBox.Show(e.Message.ToString());
+                MessageBox.Show(e.Message);
             }
             finally
             {
@@ -282,7 +282,7 @@ namespace PrintClient.Utils
             }
             catch (Exception e)
             {
-                MessageBox.Show(e.Message.ToString());
+                MessageBox.Show(e.Message);
             }
             finally
             {
