@@ -31,19 +31,19 @@ namespace PrintClient
         {
             try
             {
-                OpenFileDialog Excelfileinfo = new OpenFileDialog();
+                OpenFileDialog excelFileDialog = new OpenFileDialog();
                 // The filter passes through translation, so every translated text must keep the
                 // "label|*.xls;*.xlsx" shape that OpenFileDialog requires.
-                Excelfileinfo.Filter = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, "Excel文件|*.xls;*.xlsx");
-                Excelfileinfo.Title = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, "打开");
-                Excelfileinfo.CheckFileExists = true;
-                Excelfileinfo.CheckPathExists = true;
-                Excelfileinfo.InitialDirectory = "C://";
+                excelFileDialog.Filter = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, "Excel文件|*.xls;*.xlsx");
+                excelFileDialog.Title = MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, "打开");
+                excelFileDialog.CheckFileExists = true;
+                excelFileDialog.CheckPathExists = true;
+                excelFileDialog.InitialDirectory = "C://";
 
                 string FilePath = null;
-                if (Excelfileinfo.ShowDialog() == DialogResult.OK)
+                if (excelFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    FilePath = Excelfileinfo.FileName;
+                    FilePath = excelFileDialog.FileName;
                 }
                 // Cancelling, or a file that cannot be read, leaves the previous table, grid, file
                 // name and field controls unchanged.
@@ -128,7 +128,7 @@ namespace PrintClient
                 return;
             } 
 
-            List<String> FileldName = new List<string>();
+            List<String> FieldName = new List<string>();
             List<String> ColumnType = new List<string>();
             // Controls enumerate in the order they were added: for each column a check box, then
             // its combo box. Both lists get an entry only for the checked columns, so the types
@@ -139,7 +139,7 @@ namespace PrintClient
                 {
                     if (((CheckBox)control).Checked)
                     {
-                        FileldName.Add(control.Text);
+                        FieldName.Add(control.Text);
                     }
                 } 
                 if (control is ComboBox)
@@ -151,7 +151,7 @@ namespace PrintClient
                 }
               
             }
-            if (FileldName.Count==0)
+            if (FieldName.Count==0)
             {
                 MessageBox.Show(MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage,"请勾选导入字段"),MultiLanguage.FormatLanguageText(this.Name, GlobalLanguage, "提示"),MessageBoxButtons.OK,MessageBoxIcon.Warning);
                 return;
@@ -159,7 +159,7 @@ namespace PrintClient
             
             // The names are the check box texts. They must match column names exactly, and the new
             // table keeps the order in which they were gathered.
-            DataTable dt= ExcelDataTable.DefaultView.ToTable(false,FileldName.ToArray());
+            DataTable dt= ExcelDataTable.DefaultView.ToTable(false,FieldName.ToArray());
             String jsonStr = DataFormatManager.DataTableExcelToJson(dt);
             StringBuilder strBuilder = new StringBuilder();
             strBuilder.Append(",");  

@@ -26,17 +26,17 @@ namespace PrintClient.Common
             // space reaches the new process split into several arguments.
             try
             {
-                string aa = "";
+                string arguments = "";
                 if (args != null)
                 {
                     foreach (string s in args)
                     {
-                        aa = aa + s + " ";
+                        arguments = arguments + s + " ";
                     }
                 }
-                aa = aa.Trim();
+                arguments = arguments.Trim();
                 Process pro = new Process();
-                ProcessStartInfo pi = new ProcessStartInfo(filename, aa);
+                ProcessStartInfo pi = new ProcessStartInfo(filename, arguments);
                 pro.StartInfo = pi;
                 // UseShellExecute is false, so filename must name an executable directly;
                 // documents and URLs are not opened through the shell.

@@ -100,10 +100,10 @@ namespace PrintClient.Common
                     // Expects a name like "... (COMn)": the index skips "(CO" and the substring
                     // starts after "M", so "USB-SERIAL CH340 (COM3)" yields 3.
                     int index = str.IndexOf("(") + 3;
-                    int index2 = str.IndexOf(")");
+                    int endIndex = str.IndexOf(")");
                     // Throws if the text between "COM" and ")" is not an integer; the last
                     // matching entry wins.
-                    comNum = Convert.ToInt32(str.Substring(index + 1, index2 - index - 1));
+                    comNum = Convert.ToInt32(str.Substring(index + 1, endIndex - index - 1));
                 }
             }
             return comNum;
@@ -122,8 +122,8 @@ namespace PrintClient.Common
             if (portName.Length >= 23 && portName.Contains("CH340"))
             {
                 int index = portName.IndexOf("(") + 3;
-                int index2 = portName.IndexOf(")");
-                comNum = Convert.ToInt32(portName.Substring(index + 1, index2 - index - 1));
+                int endIndex = portName.IndexOf(")");
+                comNum = Convert.ToInt32(portName.Substring(index + 1, endIndex - index - 1));
             }
             return comNum;
         }

@@ -61,8 +61,8 @@ namespace PrintClient.Common
             // The spool path is fixed to C: and deleting there needs administrative rights; any
             // failure is caught by the caller and reported as false.
             DirectoryInfo dir = new DirectoryInfo(@"C:\Windows\System32\spool\PRINTERS");
-            FileSystemInfo[] flieSystemInfo = dir.GetFileSystemInfos();
-            foreach (FileSystemInfo fsInfo in flieSystemInfo)
+            FileSystemInfo[] fileSystemInfos = dir.GetFileSystemInfos();
+            foreach (FileSystemInfo fsInfo in fileSystemInfos)
             {
                 if (fsInfo is DirectoryInfo)  //判断是否为文件夹
                 {
@@ -85,8 +85,8 @@ namespace PrintClient.Common
             // Returns true when any entry exists in the spool folder, regardless of which printer
             // it belongs to.
             DirectoryInfo dir = new DirectoryInfo(@"C:\Windows\System32\spool\PRINTERS");
-            FileSystemInfo[] flieSystemInfo = dir.GetFileSystemInfos();
-            if (flieSystemInfo.Length > 0)
+            FileSystemInfo[] fileSystemInfos = dir.GetFileSystemInfos();
+            if (fileSystemInfos.Length > 0)
             {
                 return true;
             }
@@ -128,21 +128,21 @@ namespace PrintClient.Common
         /// <summary>
         /// 停止服务
         /// </summary>
-        public static bool StopService(string serviseName)
+        public static bool StopService(string serviceName)
         {
             try
             {
-                ServiceController serviceController2 = new ServiceController(serviseName);
+                ServiceController serviceController = new ServiceController(serviceName);
                 // An already-stopped service counts as success without any wait.
-                if (serviceController2.Status == ServiceControllerStatus.Stopped)
+                if (serviceController.Status == ServiceControllerStatus.Stopped)
                 {
                     return true;
                 }
                 else
                 {
                     TimeSpan timeout = TimeSpan.FromMilliseconds(10000);
-                    serviceController2.Stop();
-                    serviceController2.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
+                    serviceController.Stop();
+                    serviceController.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
                 }
 
             }

@@ -19,8 +19,8 @@ namespace PrintClient.Utils
         public static bool IsConnectedInternet()
         {
             // The connection flags that come back are ignored; only the return value matters.
-            int I = 0;
-            if (InternetGetConnectedState(out I, 0))
+            int flags = 0;
+            if (InternetGetConnectedState(out flags, 0))
             {
                 return true;
             }
