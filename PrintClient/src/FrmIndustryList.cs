@@ -204,14 +204,12 @@ namespace PrintClient
 
                     // The list is always read back from the .bft file, so online and offline
                     // clicks show data from the same source.
-                    DataTable dataTable = new DataTable();
                     string[] arr = PrintClient.Utils.FileTools.GetFileData(templateDataFilePath);
-                    dataTable = PrintClient.Utils.FileTools.FileToDataTable(arr, ",");
+                    DataTable dataTable = PrintClient.Utils.FileTools.FileToDataTable(arr, ",");
 
                     //过滤私有模板
                     DataTable _temp = dataTable.Copy();
-                    DataTable newDatatable = new DataTable();
-                    newDatatable = dataTable.Clone();
+                    DataTable newDatatable = dataTable.Clone();
                     DataRow row = newDatatable.NewRow();
                     // Only rows with is_private equal to 0 are kept. Other rows are written to the
                     // cache but never listed.
@@ -320,7 +318,7 @@ namespace PrintClient
             string rotateTxt = "--";
             string cableDirectionTxt = "无";
             string lableTypeTxt = "--";
-            var templateData = IndustryDataDt as DataTable;
+            var templateData = IndustryDataDt;
             if (templateData != null)
             {
                 string templateName = templateData.Rows[selectedIndex]["templateName"].ToString();
@@ -388,7 +386,7 @@ namespace PrintClient
             int selectedIndex = listViewIndustry.Items.IndexOf(listViewIndustry.FocusedItem);
             if (selectedQuantity > 0)
             {
-                DataTable templateData = IndustryDataDt as DataTable;
+                DataTable templateData = IndustryDataDt;
                 if (templateData != null)
                 {
                     string templateName = templateData.Rows[selectedIndex]["templateName"].ToString();
@@ -551,7 +549,7 @@ namespace PrintClient
 
                     // The download result is not checked. The row is written either way, and the
                     // list shows no.png when the thumbnail file is absent.
-                    bool state = TemplateManager.Instance.DownloadTemplateToLocal(item.thumb, templateFileName, templateFileFolderPath, ref btfDataList);
+                    TemplateManager.Instance.DownloadTemplateToLocal(item.thumb, templateFileName, templateFileFolderPath, ref btfDataList);
                 }
 
                 // An empty server list leaves the previous .bft unchanged.
@@ -610,7 +608,7 @@ namespace PrintClient
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
             finally
             {
@@ -637,7 +635,7 @@ namespace PrintClient
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
             finally
             {
@@ -669,7 +667,7 @@ namespace PrintClient
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
             finally
             {
@@ -721,8 +719,7 @@ namespace PrintClient
         private void Search(string keyWord, DataTable dataTable)
         {
             DataTable _temp = dataTable.Copy();
-            DataTable newDatatable = new DataTable();
-            newDatatable = dataTable.Clone();
+            DataTable newDatatable = dataTable.Clone();
             DataRow row = newDatatable.NewRow();
             AsyncWaitHelper.AsyncWaitDo(this, () =>
             {
@@ -904,7 +901,7 @@ namespace PrintClient
                                     .Append(baseDirPath + "\\" + templateFileName + ".png").Append(",")
                                     .Append(industryTemplateList[i].Is_private)
                                     .AppendLine();
-                                bool state = TemplateManager.Instance.DownloadTemplateToLocal(industryTemplateList[i].thumb, templateFileName, templateFileFolderPath, ref btfDataList);
+                                TemplateManager.Instance.DownloadTemplateToLocal(industryTemplateList[i].thumb, templateFileName, templateFileFolderPath, ref btfDataList);
 
                             }
 
