@@ -372,9 +372,9 @@ namespace PrintClient
                 string machine_name = string.IsNullOrEmpty(templateData.Rows[selectedIndex]["machine_name"].ToString()) ? "--" : templateData.Rows[selectedIndex]["machine_name"].ToString();
 
                 // \r separates the tooltip lines.
-                string txtHtml = string.Format("模板名称：{0}\r模板大小：{1}\r出纸方向：{2}\r尾巴方向：{3}\r尾巴长度：{4}mm\r纸张类型：{5}\r适用机型：{6}",
+                string toolTipText = string.Format("模板名称：{0}\r模板大小：{1}\r出纸方向：{2}\r尾巴方向：{3}\r尾巴长度：{4}mm\r纸张类型：{5}\r适用机型：{6}",
                     templateName, templateSize, rotateTxt, cableDirectionTxt, cable_length, lableTypeTxt, machine_name);
-                toolTip.SetToolTip(e.Item.ListView, txtHtml);
+                toolTip.SetToolTip(e.Item.ListView, toolTipText);
             }
         }
 
@@ -406,13 +406,13 @@ namespace PrintClient
                     // Every argument goes to the script as a single-quoted string, numbers
                     // included. Width 40 and height 30.5 arrive as '40' and '30.5', with a dot
                     // whatever the system culture.
-                    var pars = "base.drawBoardRender('" + filePath + "','" + EscapeJsString(templateName) + "','" + width.ToString(CultureInfo.InvariantCulture) + "','" + height.ToString(CultureInfo.InvariantCulture) +
+                    var script = "base.drawBoardRender('" + filePath + "','" + EscapeJsString(templateName) + "','" + width.ToString(CultureInfo.InvariantCulture) + "','" + height.ToString(CultureInfo.InvariantCulture) +
                         "','" + rotate.ToString(CultureInfo.InvariantCulture) + "','" + cable_direction + "','" + cable_length.ToString(CultureInfo.InvariantCulture) + "','" + templateType +
                         "','" + EscapeJsString(machine_name) + "');";
 
                     // The dialog closes right after the script is queued. TransfEvent and
                     // TransfJSEvent are not raised here.
-                    frame.ExecuteJavaScript(pars, frame.Url, 0);
+                    frame.ExecuteJavaScript(script, frame.Url, 0);
                     Close();
                 }
             }
@@ -497,8 +497,8 @@ namespace PrintClient
         {
             // The folder, the .bft file and the server call use the node key minus 10000. A key of
             // "10023" gives category 23.
-            int tmpCatId = Convert.ToInt32(childKey) - 10000;
-            string baseDirPath = string.Format(@"{0}\industry\{1}\{2}", TemplateFolderName, parentKey, tmpCatId.ToString());
+            int catId = Convert.ToInt32(childKey) - 10000;
+            string baseDirPath = string.Format(@"{0}\industry\{1}\{2}", TemplateFolderName, parentKey, catId.ToString());
             templateFileFolderPath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, baseDirPath);
 
             if (!Directory.Exists(templateFileFolderPath))
@@ -506,13 +506,13 @@ namespace PrintClient
 
             // Example: parentKey 3 and category 23 give Template\industry\3\23\Datas\23.bft under
             // the base directory.
-            templateDataFilePath = System.IO.Path.Combine(templateFileFolderPath, string.Format(@"{0}\{1}.bft", "Datas", tmpCatId));
+            templateDataFilePath = System.IO.Path.Combine(templateFileFolderPath, string.Format(@"{0}\{1}.bft", "Datas", catId));
 
             bool connectedState = InternetHelper.IsConnectedInternet();
             if (connectedState)
             {
-                industryTemplateList = TemplateManager.Instance.GetPlatformTemplateByList(Convert.ToInt32(parentKey), tmpCatId, lang);
-                DownLoadTemplateDataByNodeClick(industryTemplateList, tmpCatId, templateFileFolderPath, baseDirPath);
+                industryTemplateList = TemplateManager.Instance.GetPlatformTemplateByList(Convert.ToInt32(parentKey), catId, lang);
+                DownLoadTemplateDataByNodeClick(industryTemplateList, catId, templateFileFolderPath, baseDirPath);
             }
         }
 
