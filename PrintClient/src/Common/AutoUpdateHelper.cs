@@ -220,7 +220,7 @@ namespace PrintClient.Common
                 return -1;
             }
 
-            Hashtable updateFileList = new Hashtable();
+            Hashtable updateFileList;
             int count = AutoUpdateHelper.CheckForUpdate(serverPath, localpath, out updateFileList);
             // The downloaded folder is kept only when there is something to update, so the updater
             // can later use it; otherwise it is removed.

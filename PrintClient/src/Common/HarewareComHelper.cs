@@ -135,7 +135,6 @@ namespace PrintClient.Common
         /// <returns></returns>
         public static string GetPortName()
         {
-            string port = string.Empty;
             string[] whInfo = GetHarewareInfo(HardwareEnum.Win32_PnPEntity, "Name", "jc");
             // A failed WMI query gives an empty array, which yields an empty string through
             // Join.
